@@ -1,0 +1,32 @@
+using UnityEngine;
+using DG.Tweening;
+
+
+public class FishingNets : MonoBehaviour {
+	public float durationTime = 0.5f;
+	public GameObject[] objs;
+	private int index = 0;
+
+	// Use this for initialization
+	void Start () {
+		foreach(var obj in objs){
+			obj.SetActive(false);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+	void OnMouseDown(){
+		// Each click reveals the next child and moves it by 0.53 up-right and 1.2 up; once every
+		// child has moved, clicks do nothing.
+		if(transform.childCount > 0 && index < transform.childCount){
+			Vector3 trans = transform.GetChild(index).transform.localPosition;
+			transform.GetChild(index).gameObject.SetActive(true);
+			transform.GetChild(index).transform.DOLocalMove(new Vector3(trans.x + 0.53f, trans.y + 1.2f, trans.z), durationTime);
+			index++;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using GameScripts.Data;
+using LitJson;
+/// <summary>
+/// Data asset holding the gate entries in dataArray.
+/// </summary>
+public class SelectGateCache : ScriptableObject {
+    public GateItem[] dataArray;
+}
