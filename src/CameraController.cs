@@ -3,6 +3,7 @@ using DG.Tweening;
 using VelleNix;
 using VelleNix.LORVAREL;
 using UnityEngine;
+using Time = UnityEngine.Time;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
@@ -102,7 +103,7 @@ public class CameraController : MonoBehaviour {
 
         int chapterId = GameController.ChapterId();
 
-        ChapterData chapterData = GameController._instance.gameConfig.GetChapterData(chapterId);
+        VelleNix.LORVAREL.ChapterData chapterData = GameController._instance.gameConfig.GetChapterData(chapterId);
 
         if (!Mathf.Approximately(chapterData.cameraMoveSpeed,0f))
         {

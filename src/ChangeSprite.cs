@@ -86,7 +86,7 @@ public class ChangeSprite : MonoBehaviour {
             case ChangeSprStyle.Door:
                 // The collider is turned off a moment later rather than at once, so this tap is
                 // not picked up again.
-                TimerManager.Instance.AddDelayTimer("HideCollider", 0.02F, delegate
+                TimerManager.Instance.AddDelayTimer("HideCollider", 0.02F, delegate()
                 { GetComponent<BoxCollider2D>().enabled = false; });
                 break;
             case ChangeSprStyle.Box:
@@ -122,7 +122,7 @@ public class ChangeSprite : MonoBehaviour {
                 transform.GetChild(i).gameObject.SetActive(bo);
             }
 
-            TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate
+            TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate()
                 {
                     // The collider is off while the children are shown so taps can reach them, and
                     // back on once they are hidden.

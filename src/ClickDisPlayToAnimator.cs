@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GameEnum;
+using static GameEnum;
 
 /// <summary>
 /// Shows aniTarget and hides needHideObjs on tap. Each DisplayAnimatorStyle decides whether it

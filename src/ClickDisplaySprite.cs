@@ -90,7 +90,7 @@ public class ClickDisplaySprite : MonoBehaviour
             // it stays on.
             if (transform.childCount > 1)
             {
-                TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate
+                TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate()
                 {
                     GetComponent<BoxCollider2D>().enabled = !bo;
                 });

@@ -1,3 +1,4 @@
+using VelleNix;
 using VelleNix.LORVAREL;
 using VelleNix.LORVAREL.Net;
 using VelleNix.Script;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameScripts.Data;
 using LitJson;
 /// <summary>
 /// Data asset holding the gate entries in dataArray.

@@ -14,7 +14,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using CheckBox = VelleNix.LORVAREL.View.CheckBox;
 
 public class SelectGateView : MonoBehaviour
 {

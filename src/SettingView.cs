@@ -59,7 +59,7 @@ public class SettingView : BaseView
         languageCache = GameController._instance.gameConfig.languageCache;
         
         {
-            var items = GameEnum.GetDropContent(typeof(GameEnum.LanguageType));
+            var items = GameEnum.GetDropContent();
             languageLabel.text = items[GameDataManager.GetLanguageIndex()];
             // Applies the saved language at startup, so the tip refresh and PopView hide also run
             // here when a chapter is open.
@@ -67,7 +67,7 @@ public class SettingView : BaseView
             languageLeftButton.onClick.AddListener(() =>
             {
                 var index = GameDataManager.GetLanguageIndex();
-                var options = GameEnum.GetDropContent(typeof(GameEnum.LanguageType));
+                var options = GameEnum.GetDropContent();
                 if (index >= 0 && index < options.Count)
                 {
                     // Wraps backwards: with 3 languages and index 0, index becomes 3, then (3 - 1)
@@ -88,7 +88,7 @@ public class SettingView : BaseView
             languageRightButton.onClick.AddListener(() =>
             {
                 var index = GameDataManager.GetLanguageIndex();
-                var options = GameEnum.GetDropContent(typeof(GameEnum.LanguageType));
+                var options = GameEnum.GetDropContent();
                 if (index >= 0 && index < options.Count)
                 {
                     // Wraps forwards: with 3 languages and index 2, (2 + 1) % 3 = 0.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameScripts.Data;
 using Excel;
 using LitJson;
 using System;

@@ -51,8 +51,8 @@ namespace VelleNix.LORVAREL.Components
         private void Update()
         {
             if(data.frames == null||data.frames.Length == 0)return;
-            _currentTime += Time.deltaTime;
-            _loopTime += Time.deltaTime;
+            _currentTime += UnityEngine.Time.deltaTime;
+            _loopTime += UnityEngine.Time.deltaTime;
             CheckEvents();
             if (_currentTime > data.interval)
             {

@@ -109,7 +109,7 @@ namespace VelleNix.LORVAREL.Components
                 ShowTipView.Show(cache.GetText(Language.MAGNIFIER_NOT_ENOUGH));
                 return;
             }
-            if (Time.timeSinceLevelLoad - _lastUseTime < cdTime)
+            if (UnityEngine.Time.timeSinceLevelLoad - _lastUseTime < cdTime)
             {
                 ShowTipView.Show(cache.GetText(Language.MAGNIFIER_CD));
                 return;
@@ -119,7 +119,7 @@ namespace VelleNix.LORVAREL.Components
                 if (GameController.IsTaskObjectNotFinded(item.gameObject.name))
                 {
                     AddCount(-1);
-                    _lastUseTime = Time.timeSinceLevelLoad;
+                    _lastUseTime = UnityEngine.Time.timeSinceLevelLoad;
                     CameraController._instance.FocusTo(item.transform, OnFocusComplete);
                     break;
                 }

@@ -8,7 +8,8 @@ namespace VelleNix.LORVAREL.Net
 {
     public static class ServerManager
     {
-        private const string serverUrl = "https://game-server.example";
+        // The game server; a host may point it elsewhere.
+        public static string serverUrl = "https://game-server.example";
 
         private const string parseAppId = "YOUR_PARSE_APP_ID";
 

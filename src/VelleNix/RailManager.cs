@@ -7,10 +7,22 @@ namespace VelleNix
     /// <summary>
     /// Sets up the Rail SDK, pumps its events and shuts it down.
     /// </summary>
-    public class RailHelper : MonoBehaviour
+    public class RailManager : MonoBehaviour
     {
+        public event rail.RailEventCallBackHandler onRailEvent;
         private readonly rail.RailCallBackHelper _myCallbackHelper = rail.RailCallBackHelper.Instance;
         private bool _initSDKSuccess = false;
+
+        void Awake()
+        {
+            RailInitialize();
+        }
+
+        void OnDestroy()
+        {
+            RailFinalize();
+        }
+
         public bool RailInitialize()
         {
             rail.RailGameID my_game_id = new rail.RailGameID();
@@ -50,6 +62,7 @@ namespace VelleNix
             StartCoroutine("RunEvents");
 
             _myCallbackHelper.RegisterCallback(rail.RAILEventID.kRailEventSystemStateChanged, OnRailEvent);
+            _myCallbackHelper.RegisterCallback(rail.RAILEventID.kRailEventCustomizeAntiAddictionActions, OnRailEvent);
         }
 
         IEnumerator RunEvents()
@@ -68,7 +81,9 @@ namespace VelleNix
         void OnRailEvent(rail.RAILEventID id, rail.EventBase data)
         {
             Debug.Log(string.Format("Event Recive{0} {1}", id, data.result));
-            // Failed events are logged above and otherwise ignored.
+            if (onRailEvent != null)
+                onRailEvent(id, data);
+            // Failed events are logged and passed on above, otherwise ignored here.
             if (data.result != rail.RailResult.kSuccess)
                 return;
 

@@ -1,0 +1,217 @@
+// Stand-in for the Unity engine's value types (vectors, colours, rects, Mathf, Random).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+        public static Vector2 zero { get { return new Vector2(0, 0); } }
+        public static Vector2 one { get { return new Vector2(1, 1); } }
+        public static Vector2 up { get { return new Vector2(0, 1); } }
+        public static Vector2 right { get { return new Vector2(1, 0); } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+        public float sqrMagnitude { get { return x * x + y * y; } }
+        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+
+        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
+        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+        public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+        public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+    }
+
+    [Serializable]
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+
+        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+        public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
+        {
+            Vector3 v = b - a;
+            float m = v.magnitude;
+            return m <= d || m == 0 ? b : a + v / m * d;
+        }
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+    }
+
+    [Serializable]
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+    }
+
+    [Serializable]
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+        public static Quaternion Euler(float x, float y, float z) { return identity; }
+    }
+
+    [Serializable]
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public static Color white { get { return new Color(1, 1, 1, 1); } }
+        public static Color black { get { return new Color(0, 0, 0, 1); } }
+        public static Color red { get { return new Color(1, 0, 0, 1); } }
+        public static Color clear { get { return new Color(0, 0, 0, 0); } }
+        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
+    }
+
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public float xMin { get { return x; } }
+        public float yMin { get { return y; } }
+        public float xMax { get { return x + width; } }
+        public float yMax { get { return y + height; } }
+        public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
+        public Vector2 position { get { return new Vector2(x, y); } }
+
+        public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
+        public bool Contains(Vector3 p) { return Contains((Vector2)p); }
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        public int value;
+
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static int NameToLayer(string name) { return Array.IndexOf(Host.LayerNames, name); }
+    }
+
+    public struct ContactFilter2D
+    {
+        public bool useLayerMask;
+        public LayerMask layerMask;
+    }
+
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+
+        public override string ToString() { return width + " x " + height; }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Infinity = float.PositiveInfinity;
+
+        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+        public static float Clamp01(float v) { return Clamp(v, 0, 1); }
+        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Abs(float v) { return Math.Abs(v); }
+        public static int Abs(int v) { return Math.Abs(v); }
+        public static float Min(float a, float b) { return Math.Min(a, b); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
+        public static float Sin(float v) { return (float)Math.Sin(v); }
+        public static float Cos(float v) { return (float)Math.Cos(v); }
+        public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
+        public static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
+        public static float Floor(float v) { return (float)Math.Floor(v); }
+        public static int FloorToInt(float v) { return (int)Math.Floor(v); }
+        public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
+        public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
+        public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
+        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
+        public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
+        public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-45f * 8); }
+    }
+
+    public static class Random
+    {
+        internal static System.Random rng = new System.Random(0);
+
+        public static float value { get { return (float)rng.NextDouble(); } }
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+    }
+}

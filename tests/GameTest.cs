@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Each test starts from Host.Reset() with a fresh persistent-data folder, and the game's static
+/// state as a new process has it.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Host.Reset();
+        Host.PersistentDataPath = DataPath;
+        Host.SystemLanguage = SystemLanguage.English;
+        ClearStatics();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+    }
+
+    static void ClearStatics()
+    {
+        GameDataManager.currentLevel = 0;
+        GameDataManager.findedTargetCount = 0;
+        GameDataManager.newGame = false;
+        GameDataManager.syncdata = false;
+        GlobalFunction.sceneId = 0;
+        GlobalFunction.soundBgVolume = 1;
+        GlobalFunction.soundItemVolume = 1;
+        GlobalFunction.UnlockLevels = false;
+        SelectGateView.isItemDrag = false;
+        VelleNix.LORVAREL.Net.ServerManager.serverUrl = "http://127.0.0.1:9";
+    }
+
+    /// <summary>Starts the game at scene 0 as the example does.</summary>
+    protected static void Start(ChannelType channel = 0, PackType pack = PackType.Default, string server = null)
+    {
+        Scenes.Start(new Options { Channel = channel, Pack = pack, Server = server });
+    }
+
+    /// <summary>Quits and starts again on the same save, as a new process would.</summary>
+    protected void Restart(ChannelType channel = 0, PackType pack = PackType.Default)
+    {
+        SystemLanguage? language = Host.SystemLanguage;
+        Host.Reset();
+        Host.PersistentDataPath = DataPath;
+        Host.SystemLanguage = language;
+        ClearStatics();
+        Start(channel, pack);
+    }
+
+    protected static void Do(string command) { Program.Execute(command); }
+
+    protected static GameObject Find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+    }
+
+    protected static string TextOf(string name) { return Find(name).GetComponent<Text>().text; }
+}
