@@ -59,6 +59,7 @@ public class GameController : MonoBehaviour
        
 
         Init();
+        StartCoroutine(ServerManager.GetInitData(OnInited));
 
         Debug.Log("Screen_Height--------------->" + Screen.height.ToString());
         Debug.Log("Screen_Width--------------->" + Screen.width.ToString());
@@ -113,6 +114,7 @@ public class GameController : MonoBehaviour
 
     void OnInited(InitResponesData data)
     {
+        initData = data.result;
         var dynamicConfigJson = Resources.Load<TextAsset>("config").text;
         var dynamicConfig = JsonUtility.FromJson<DynamicConfig>(dynamicConfigJson);
         var chapterDatas = dynamicConfig.chapters;

@@ -48,6 +48,13 @@ public class ResourceLoader : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
+        LoadDataList = new BlockInfo[xCount, yCount];
+        _bloackStack = new Stack();
+
+        ComputerInitialData();
+
+        StartCoroutine(CheckObject());
+        StartCoroutine(LoadBlockObject());
     }
 
     /// <summary>

@@ -16,22 +16,17 @@ namespace Steamworks
 
     public enum ELeaderboardSortMethod
     {
-        k_ELeaderboardSortMethodNone = 0,
-        k_ELeaderboardSortMethodAscending = 1,
         k_ELeaderboardSortMethodDescending = 2,
     }
 
     public enum ELeaderboardDisplayType
     {
-        k_ELeaderboardDisplayTypeNone = 0,
         k_ELeaderboardDisplayTypeNumeric = 1,
     }
 
     public enum ELeaderboardUploadScoreMethod
     {
-        k_ELeaderboardUploadScoreMethodNone = 0,
         k_ELeaderboardUploadScoreMethodKeepBest = 1,
-        k_ELeaderboardUploadScoreMethodForceUpdate = 2,
     }
 
     public enum ELeaderboardDataRequest
@@ -197,7 +192,6 @@ namespace Steamworks
         internal sealed class Board
         {
             public string name;
-            public ELeaderboardSortMethod sort;
             public List<Entry> entries = new List<Entry>();
         }
 
@@ -363,35 +357,35 @@ namespace Steamworks
             return true;
         }
 
+        // Descending and numeric are the only sort and display kinds here.
         public static SteamAPICall_t FindOrCreateLeaderboard(string pchLeaderboardName, ELeaderboardSortMethod eLeaderboardSortMethod, ELeaderboardDisplayType eLeaderboardDisplayType)
         {
             int i = LocalSteam.Boards.FindIndex(b => b.name == pchLeaderboardName);
             if (i < 0)
             {
-                LocalSteam.Boards.Add(new LocalSteam.Board { name = pchLeaderboardName, sort = eLeaderboardSortMethod });
+                LocalSteam.Boards.Add(new LocalSteam.Board { name = pchLeaderboardName });
                 i = LocalSteam.Boards.Count - 1;
             }
             return LocalSteam.Post(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t((ulong)i + 1), m_bLeaderboardFound = 1 });
         }
 
+        /// <summary>Keep-best on a descending board: a new score replaces the user's entry only when higher.</summary>
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
         {
             var result = new LeaderboardScoreUploaded_t { m_nScore = nScore };
             var board = LocalSteam.Find(hSteamLeaderboard);
             if (board != null)
             {
-                bool ascending = board.sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending;
                 int prev = board.entries.FindIndex(e => e.user.m_SteamID == LocalSteam.User.m_SteamID);
                 var old = prev < 0 ? null : board.entries[prev];
-                bool change = old == null || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest
-                    || (ascending ? nScore < old.score : nScore > old.score);
+                bool change = old == null || nScore > old.score;
                 if (change)
                 {
                     board.entries.Remove(old);
                     var details = (pScoreDetails ?? new int[0]).Take(Math.Max(cScoreDetailsCount, 0)).ToArray();
                     board.entries.Add(new LocalSteam.Entry { user = LocalSteam.User, score = nScore, details = details });
                     // Stable sort: equal scores keep the earlier upload first.
-                    board.entries = (ascending ? board.entries.OrderBy(e => e.score) : board.entries.OrderByDescending(e => e.score)).ToList();
+                    board.entries = board.entries.OrderByDescending(e => e.score).ToList();
                 }
                 result.m_bSuccess = 1;
                 result.m_bScoreChanged = (byte)(change ? 1 : 0);

@@ -6,16 +6,19 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Each test starts from Host.Reset() with a fresh persistent-data folder, and the game's static
-/// state as a new process has it.
+/// Each test starts from Host.Reset() with an emptied persistent-data folder (one a test run: the
+/// game keeps its save path for the life of the process), and the game's static state as a new
+/// process has it.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
     protected GameTest()
     {
         Host.Reset();
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        Directory.CreateDirectory(DataPath);
         Host.PersistentDataPath = DataPath;
         Host.SystemLanguage = SystemLanguage.English;
         ClearStatics();
@@ -24,7 +27,6 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Host.Reset();
-        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 
     static void ClearStatics()

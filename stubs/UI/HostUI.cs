@@ -18,10 +18,12 @@ namespace UnityEngine
             }
         }
 
-        // Begin drag, one drag by delta and end drag on the nearest object that takes drags
+        // Begin drag, one drag by delta and end drag on the nearest object that takes drags; released
+        // over the pressed object, its click comes before the end drag, as the EventSystem sends them
         public static void Drag(GameObject go, Vector2 delta)
         {
             var target = Nearest<IDragHandler>(go);
+            var press = Nearest<IPointerClickHandler>(go);
             var data = PointerAt(go);
             data.delta = delta;
             foreach (var h in Handlers<IBeginDragHandler>(target))
@@ -32,6 +34,13 @@ namespace UnityEngine
             foreach (var h in Handlers<IDragHandler>(target))
             {
                 Deliver(() => h.OnDrag(data));
+            }
+            if (press != null && press.transform is RectTransform rt && RectTransformUtility.RectangleContainsScreenPoint(rt, data.position))
+            {
+                foreach (var h in Handlers<IPointerClickHandler>(press))
+                {
+                    Deliver(() => h.OnPointerClick(data));
+                }
             }
             foreach (var h in Handlers<IEndDragHandler>(target))
             {

@@ -233,7 +233,8 @@ namespace UnityEngine
             if (go != null)
             {
                 foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components.ToList()) DestroyNow(c);
+                foreach (Component c in go.components.Where(x => !(x is Transform)).ToList()) DestroyNow(c);
+                go.transform.destroyed = true;
                 go.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 Live.Remove(go);
@@ -278,14 +279,16 @@ namespace UnityEngine
             {
                 for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
                 {
-                    m = t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                    // As in Unity, a message may be declared without its parameter
+                    m = t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly).Where(x => x.Name == method && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0))
+                        .OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
                 }
                 messages[key] = m;
             }
             if (m == null) return null;
             try
             {
-                object result = m.Invoke(c, args);
+                object result = m.Invoke(c, m.GetParameters().Length == args.Length ? args : null);
                 var routine = result as IEnumerator;
                 if (routine != null && c is MonoBehaviour) StartRoutine((MonoBehaviour)c, routine, null);
                 return result;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's renderers, audio and animation. Nothing is drawn or heard:
-// these keep the state and times the scripts read.
+// Stand-in for the Unity engine's renderers, audio and animation components. Nothing is drawn or
+// heard: they keep the state and the times that the scripts read.
 using System;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Vector2 mainTextureOffset { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Renderer : Component
@@ -15,18 +14,10 @@ namespace UnityEngine
         Material instance;
 
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get; set; } = new Material();
-        public int sortingOrder { get; set; }
+        // The renderer's own material, made on first use.
         public Material material
         {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new Material { mainTextureOffset = sharedMaterial.mainTextureOffset, color = sharedMaterial.color };
-                }
-                return instance;
-            }
+            get { return instance ?? (instance = new Material()); }
             set { instance = value; }
         }
     }
@@ -34,45 +25,44 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] positions { get; private set; } = new Vector3[0];
+        Vector3[] points = new Vector3[0];
 
-        public void SetPositions(Vector3[] points) { positions = (Vector3[])points.Clone(); }
+        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
+        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
-    public class AudioListener : Behaviour
-    {
-    }
-
+    // Plays its clip for the clip's length, or for ever while it loops; one-shots play beside it.
     public class AudioSource : Behaviour
     {
-        float endsAt;
+        float started = -1;
+        float oneShotsEnd;
+        float level = 1;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
+        public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get { return endsAt > Time.time || (loop && endsAt == float.MaxValue); } }
-
-        public void Play()
+        public bool isPlaying
         {
-            endsAt = clip == null ? 0 : loop ? float.MaxValue : Time.time + clip.length;
+            get { return (started >= 0 && clip != null && (loop || Time.time - started < clip.length)) || Time.time < oneShotsEnd; }
         }
 
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
+        public void Play() { started = Time.time; }
+
+        public void PlayOneShot(AudioClip oneShot)
         {
-            if (oneShot != null && endsAt != float.MaxValue) endsAt = Math.Max(endsAt, Time.time + oneShot.length);
+            if (oneShot != null) oneShotsEnd = Math.Max(oneShotsEnd, Time.time + oneShot.length);
         }
 
-        public void Stop() { endsAt = 0; }
-        public void Pause() { endsAt = 0; }
+        public void Stop()
+        {
+            started = -1;
+            oneShotsEnd = 0;
+        }
 
         void OnEnable()
         {
@@ -84,13 +74,11 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public float length { get { return 1; } }
     }
 
     public struct AnimatorStateInfo
     {
         public float normalizedTime { get; internal set; }
-        public float length { get { return 1; } }
     }
 
     public struct AnimatorClipInfo
@@ -98,20 +86,21 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
     }
 
-    // Each state is one clip of one second; normalized time grows with speed while enabled.
+    // Each state is one clip of one second: its normalized time grows by speed a second while the
+    // animator is enabled, or follows playbackTime over what was recorded.
     public class Animator : Behaviour
     {
-        public string state = "Default";
+        string state = "Default";
         float time;
+        float recordedFrom;
         bool recording;
         bool playback;
 
         public float speed { get; set; } = 1;
         public float playbackTime { get; set; }
         public float recorderStartTime { get; set; }
-        public float recorderStopTime { get; private set; }
+        public float recorderStopTime { get; private set; } = -1;
 
-        public void Play(string stateName) { Play(stateName, 0, 0); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             state = stateName;
@@ -122,58 +111,65 @@ namespace UnityEngine
         {
             if (playback)
             {
-                time = Mathf.Clamp(playbackTime, recorderStartTime, recorderStopTime);
+                time = recordedFrom + Mathf.Clamp(playbackTime, recorderStartTime, recorderStopTime);
                 return;
             }
             time += deltaTime * speed;
-            if (recording) recorderStopTime = time;
+            if (recording) recorderStopTime += deltaTime;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = time }; }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } }; }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } };
+        }
+
         public void Rebind() { time = 0; }
 
         public void StartRecording(int frameCount)
         {
             recording = true;
-            recorderStopTime = recorderStartTime = time;
+            recordedFrom = time;
+            recorderStartTime = recorderStopTime = 0;
         }
 
         public void StopRecording() { recording = false; }
         public void StartPlayback() { playback = true; }
         public void StopPlayback() { playback = false; }
 
-        void Update()
-        {
-            Update(Time.deltaTime);
-        }
+        void Update() { Update(Time.deltaTime); }
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-    // Plays its clip of one second once (Default, Once) or for ever (Loop, PingPong).
+    // Plays its clip of one second once (Default, Once) or for ever (Loop, PingPong, ClampForever).
     public class Animation : Behaviour
     {
-        float started = -1;
+        float time = -1;
 
         public WrapMode wrapMode { get; set; }
         public bool playAutomatically { get; set; } = true;
-        public bool isPlaying
-        {
-            get { return started >= 0 && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || Time.time - started < 1); }
-        }
+        public bool isPlaying { get { return time >= 0; } }
 
         public bool Play()
         {
-            started = Time.time;
+            time = 0;
             return true;
         }
 
-        public void Stop() { started = -1; }
+        public void Stop() { time = -1; }
 
         void OnEnable()
         {
             if (playAutomatically) Play();
+        }
+
+        void Update()
+        {
+            if (time < 0) return;
+            time += Time.deltaTime;
+            if (time >= 1 && (wrapMode == WrapMode.Default || wrapMode == WrapMode.Once)) Stop();
         }
     }
 }

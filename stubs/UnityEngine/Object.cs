@@ -59,7 +59,8 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
             var found = Host.Live.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components)
-                .Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)).ToList();
+                .Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)).ToList<Object>();
+            if (type == typeof(GameObject)) found = Host.Live.Where(g => includeInactive || g.activeInHierarchy).ToList<Object>();
             Array result = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
             return (Object[])result;

@@ -139,7 +139,7 @@ namespace UnityEngine
             t = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a == engine).SelectMany(a =>
             {
                 try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
-            }).FirstOrDefault(x => x.FullName == name || x.Name == name);
+            }).FirstOrDefault(x => typeof(Object).IsAssignableFrom(x) && (x.FullName == name || x.Name == name));
             if (t == null) throw new TypeLoadException("No script named " + name);
             return types[name] = t;
         }
@@ -154,6 +154,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Host.AnyInstance | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1) continue; // Unity keeps no multidimensional arrays
                     if (t.Assembly != engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     if (f.FieldType.IsInterface || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() != typeof(List<>))) continue;
                     yield return f;

@@ -120,9 +120,15 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
+        // The size is sizeDelta plus the part of the parent's size between the anchors.
         public Rect rect
         {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+            get
+            {
+                var p = parent as RectTransform;
+                Vector2 size = sizeDelta + (p == null ? Vector2.zero : Vector2.Scale(anchorMax - anchorMin, p.rect.size));
+                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+            }
         }
 
         public Vector2 offsetMin

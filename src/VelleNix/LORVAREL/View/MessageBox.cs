@@ -45,6 +45,7 @@ namespace VelleNix.LORVAREL.View
             if (!string.IsNullOrEmpty(message))
             {
                 GUI.Label(new Rect(5, y, windowRect.width, 20), message);
+                y += 25;
             }
 
             if (!string.IsNullOrEmpty(yesContent))
@@ -57,6 +58,7 @@ namespace VelleNix.LORVAREL.View
                         show = false;
                     }
                 }
+                y += 25;
             }
 
             if (!string.IsNullOrEmpty(noContent))
