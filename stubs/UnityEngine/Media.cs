@@ -38,7 +38,7 @@ namespace UnityEngine
     // Plays its clip for the clip's length, or for ever while it loops; one-shots play beside it.
     public class AudioSource : Behaviour
     {
-        float started = -1;
+        float playedAt = -1;
         float oneShotsEnd;
         float level = 1;
 
@@ -48,10 +48,10 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying
         {
-            get { return (started >= 0 && clip != null && (loop || Time.time - started < clip.length)) || Time.time < oneShotsEnd; }
+            get { return (playedAt >= 0 && clip != null && (loop || Time.time - playedAt < clip.length)) || Time.time < oneShotsEnd; }
         }
 
-        public void Play() { started = Time.time; }
+        public void Play() { playedAt = Time.time; }
 
         public void PlayOneShot(AudioClip oneShot)
         {
@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            started = -1;
+            playedAt = -1;
             oneShotsEnd = 0;
         }
 

@@ -39,6 +39,7 @@ namespace VelleNix.LORVAREL
 
         public void Setup(string content, int duration)
         {
+            gameObject.SetActive(true);
             textContent.text = content;
             StartCountDown(duration);
         }

@@ -66,7 +66,7 @@ namespace VelleNix.LORVAREL.Components
                     if (_loopedCount == data.loopCount)
                     {
                         data.onComplete?.Invoke();
-                        
+                        if (data.hideWhenFinished) gameObject.SetActive(false);
                         if (data.destroyWhenFinished) Destroy(gameObject);
                     }
                     else
