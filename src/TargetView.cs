@@ -1,15 +1,20 @@
 /*
  * The chapter's target list: one TargetViewItem a target of the open chapter, marked once found.
- * Finding the last target completes the chapter and shows CompleteView.
+ * Finding the last target completes the chapter and shows CompleteView. In the timed pack it
+ * runs the chapter's countdown and shows TimeOver at zero.
  */
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using VelleNix.Controller;
+using VelleNix.LORVAREL;
+using VelleNix.LORVAREL.Components;
 
 public class TargetView : MonoBehaviour
 {
     public Transform content;
+    public CountDown countDown;
+    public TimeOver timeOver;
     private readonly List<TargetViewItem> items = new List<TargetViewItem>();
 
     void Start()
@@ -36,6 +41,11 @@ public class TargetView : MonoBehaviour
         controller.updateBtnStyle += UpdateBtnStyle;
         SettingView.updateTargetItemTip += UpdateTip;
         SettingView.clearOneStorage += ClearChapter;
+        if (GameController._instance.packType == PackType.Level4Repeat)
+        {
+            int limit = GameController._instance.timedown;
+            countDown.StartCountDown(limit, () => timeOver.Show(controller.findedTargetCount, limit));
+        }
     }
 
     void OnDestroy()

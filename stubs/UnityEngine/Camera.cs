@@ -7,11 +7,11 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
         public float depth { get; set; }
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
+        // The viewport, normalized to the screen
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
+        public float aspect { get { return pixelRect.width / pixelRect.height; } }
 
         public static Camera main
         {
@@ -20,16 +20,18 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            float unit = 2 * orthographicSize / Screen.height;
+            Rect r = pixelRect;
+            float unit = 2 * orthographicSize / r.height;
             Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z + p.z);
+            return new Vector3(c.x + (p.x - r.center.x) * unit, c.y + (p.y - r.center.y) * unit, c.z + p.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
-            float unit = 2 * orthographicSize / Screen.height;
+            Rect r = pixelRect;
+            float unit = 2 * orthographicSize / r.height;
             Vector3 c = transform.position;
-            return new Vector3((p.x - c.x) / unit + Screen.width / 2f, (p.y - c.y) / unit + Screen.height / 2f, p.z - c.z);
+            return new Vector3((p.x - c.x) / unit + r.center.x, (p.y - c.y) / unit + r.center.y, p.z - c.z);
         }
     }
 

@@ -53,19 +53,12 @@ namespace UnityEngine
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
-        {
-            Vector3 v = b - a;
-            float m = v.magnitude;
-            return m <= d || m == 0 ? b : a + v / m * d;
-        }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -80,17 +73,6 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    }
-
-    [Serializable]
     public struct Quaternion
     {
         public float x;
@@ -101,24 +83,6 @@ namespace UnityEngine
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-        public static Quaternion Euler(float x, float y, float z) { return identity; }
-    }
-
-    [Serializable]
-    public struct Color
-    {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
-
-        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
-        public static Color red { get { return new Color(1, 0, 0, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
     }
 
     [Serializable]
@@ -131,10 +95,6 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
         public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
         public Vector2 size { get { return new Vector2(width, height); } }
         public Vector2 position { get { return new Vector2(x, y); } }
@@ -149,7 +109,6 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator int(LayerMask m) { return m.value; }
-        public static int NameToLayer(string name) { return Array.IndexOf(Host.LayerNames, name); }
     }
 
     public struct ContactFilter2D
@@ -178,8 +137,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
 
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
@@ -191,15 +148,10 @@ namespace UnityEngine
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
-        public static float Sin(float v) { return (float)Math.Sin(v); }
-        public static float Cos(float v) { return (float)Math.Cos(v); }
         public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
-        public static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
         public static float Floor(float v) { return (float)Math.Floor(v); }
         public static int FloorToInt(float v) { return (int)Math.Floor(v); }
-        public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
         public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
-        public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
         public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
         public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-45f * 8); }

@@ -32,7 +32,6 @@ namespace UnityEngine
         Vector3[] points = new Vector3[0];
 
         public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     // Plays its clip for the clip's length, or for ever while it loops; one-shots play beside it.

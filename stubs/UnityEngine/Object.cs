@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o is null && destroyed); }
         public override int GetHashCode() { return id; }
@@ -28,7 +27,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { if (obj) Host.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -168,8 +166,6 @@ namespace UnityEngine
             }
             return Host.Live.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.Live.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 
@@ -223,7 +219,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -236,13 +231,11 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(r => r.owner == this && r.root == routine); }
         public void StopCoroutine(Coroutine routine) { Host.StopRoutines(r => r == routine); }
         public void StopCoroutine(string methodName) { Host.StopRoutines(r => r.owner == this && r.method == methodName); }
-        public void StopAllCoroutines() { Host.StopRoutines(r => r.owner == this); }
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Host.Invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Host.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.Invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 
     public class ScriptableObject : Object

@@ -12,12 +12,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
-        public static float unscaledTime { get { return time; } }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeScale { get; set; } = 1;
         public static int frameCount { get { return Host.FrameCount; } }
 
         internal static void Advance(float dt)
@@ -31,28 +28,24 @@ namespace UnityEngine
         internal static void Reset()
         {
             deltaTime = time = timeSinceLevelLoad = realtimeSinceStartup = 0;
-            timeScale = 1;
         }
     }
 
-    public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1 }
+    public enum KeyCode { None, LeftArrow, RightArrow }
 
     public static partial class Input
     {
         static readonly HashSet<int> held = new HashSet<int>(), down = new HashSet<int>(), up = new HashSet<int>();
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount { get { return 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0 || keysDown.Count > 0; } }
 
         public static bool GetMouseButton(int button) { return held.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(button); }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
         public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touches on this player"); }
 
@@ -71,8 +64,8 @@ namespace UnityEngine
 
         internal static void Key(KeyCode key, bool pressed)
         {
-            if (pressed && keys.Add(key)) keysDown.Add(key);
-            if (!pressed && keys.Remove(key)) keysUp.Add(key);
+            if (pressed) keys.Add(key);
+            else keys.Remove(key);
         }
 
         internal static void Axis(string name, float value) { axes[name] = value; }
@@ -81,8 +74,6 @@ namespace UnityEngine
         {
             down.Clear();
             up.Clear();
-            keysDown.Clear();
-            keysUp.Clear();
             axes.Clear();
         }
 
@@ -113,7 +104,6 @@ namespace UnityEngine
         public static int height { get; private set; }
         public static bool fullScreen { get { return fullScreenMode != FullScreenMode.Windowed; } set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; } }
         public static FullScreenMode fullScreenMode { get; set; }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static Resolution[] resolutions
         {
             get { return new[] { R(1280, 720), R(1600, 900), R(1920, 1080) }; }
@@ -143,8 +133,6 @@ namespace UnityEngine
         ChineseTraditional, Unknown
     }
 
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, OSXPlayer }
-
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -163,13 +151,8 @@ namespace UnityEngine
             }
         }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static SystemLanguage systemLanguage { get { return Host.Language(); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
 
         public static void Quit()
         {
@@ -198,9 +181,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Application.Log(Convert.ToString(message), LogType.Warning); }
         public static void LogError(object message) { Application.Log(Convert.ToString(message), LogType.Error); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Application.Log(e.ToString(), LogType.Exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class PlayerPrefs
@@ -227,13 +208,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) ? Convert.ToInt32(v) : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { object v; return Values.TryGetValue(key, out v) ? Convert.ToSingle(v) : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) ? Convert.ToString(v) : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
 
         static void Set(string key, object value)
@@ -260,7 +235,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static int sceneCountInBuildSettings { get { return Host.SceneNames.Length; } }
 
         public static Scene GetActiveScene()
         {

@@ -19,7 +19,6 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
 
         public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public class Texture : Object
@@ -85,7 +84,6 @@ namespace UnityEngine
                 .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
         }
 
-        public static void UnloadUnusedAssets() { }
 
         static string[] Extensions(Type t)
         {
@@ -415,7 +413,6 @@ namespace UnityEngine
             object o = JsonConvert.DeserializeObject(json, type, settings);
             return o ?? Activator.CreateInstance(type);
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
         {

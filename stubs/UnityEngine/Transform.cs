@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public partial class Transform : Component, IEnumerable
     {
         [System.NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -17,8 +15,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 eulerAngles { get; set; }
-        public Vector3 localEulerAngles { get; set; }
 
         internal void CopyFrom(Transform t)
         {
@@ -50,7 +46,6 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) { position += translation; }
-        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
@@ -58,21 +53,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-        public bool IsChildOf(Transform t)
-        {
-            for (Transform p = this; p != null; p = p.parentTransform) if (p == t) return true;
-            return false;
-        }
-
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -104,7 +84,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
     }
 
     public partial class RectTransform : Transform
@@ -152,12 +131,5 @@ namespace UnityEngine
                 anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
             }
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }
