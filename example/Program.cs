@@ -112,6 +112,10 @@ namespace Example
             {
                 sb.Append("  [").Append(text.name).Append("] ").AppendLine(text.text.Replace("\n", " / "));
             }
+            foreach (string text in Host.GuiTexts)
+            {
+                sb.Append("  [GUI] ").AppendLine(text);
+            }
             return sb.ToString().TrimEnd();
         }
     }

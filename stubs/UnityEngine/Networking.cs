@@ -7,12 +7,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         public string text { get; internal set; }
-        public byte[] data { get { return text == null ? null : System.Text.Encoding.UTF8.GetBytes(text); } }
-
-        public void Dispose() { }
     }
 
     public class DownloadHandlerBuffer : DownloadHandler
@@ -21,13 +18,13 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        HttpResponseMessage response;
         string body;
 
         public UnityWebRequest(string url, string method)
@@ -56,7 +53,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             var message = new HttpRequestMessage(new HttpMethod(method), url);
             if (body != null) message.Content = new StringContent(body, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
             foreach (var h in headers) message.Headers.TryAddWithoutValidation(h.Key, h.Value);
@@ -73,14 +70,18 @@ namespace UnityEngine.Networking
             }
             else
             {
-                responseCode = (long)t.Result.StatusCode;
-                if (isHttpError) error = "HTTP/1.1 " + responseCode + " " + t.Result.ReasonPhrase;
-                if (downloadHandler != null) downloadHandler.text = t.Result.Content.ReadAsStringAsync().Result;
+                response = t.Result;
+                responseCode = (long)response.StatusCode;
+                if (isHttpError) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                if (downloadHandler != null) downloadHandler.text = response.Content.ReadAsStringAsync().Result;
             }
             isDone = true;
             op.Finish();
         }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+            if (response != null) response.Dispose();
+        }
     }
 }
