@@ -45,7 +45,7 @@ namespace Example
         }
 
         /// <summary>Sets a serialized field, public or not, as the inspector would.</summary>
-        internal static void Set(object target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
                 | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);

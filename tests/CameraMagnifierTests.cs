@@ -10,8 +10,7 @@ public class CameraMagnifierTests : GameTest
 
     static void Enter(int chapter)
     {
-        SceneController._instance.ChangeScene(chapter + 1);
-        Host.Run(1);
+        EnterChapter(chapter);
         Do("click nextBtn");
         Do("click nextBtn");
     }

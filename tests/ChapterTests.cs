@@ -10,8 +10,7 @@ public class ChapterTests : GameTest
     static void Open(int chapter, PackType pack = PackType.Default)
     {
         Start(0, pack);
-        SceneController._instance.ChangeScene(chapter + 1);
-        Host.Run(1);
+        EnterChapter(chapter);
     }
 
     static void CloseCartoon()

@@ -1,3 +1,4 @@
+using Example;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,11 +31,6 @@ public class ComponentTests : GameTest
         var go = new GameObject(name);
         go.SetActive(false);
         return go.AddComponent<T>();
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static Text Label(string name) { return new GameObject(name, typeof(RectTransform)).AddComponent<Text>(); }
@@ -148,10 +144,10 @@ public class ComponentTests : GameTest
         image.sprites = new[] { Resources.Load<Sprite>("Effect/magnifier1"), Resources.Load<Sprite>("Effect/magnifier2") };
         var toggle = Add<LabelToggle>("Toggle");
         Button btn = Btn(() => { });
-        Set(toggle, "btn", btn);
-        Set(toggle, "alterImg", image);
-        Set(toggle, "label", Label("Label"));
-        Set(toggle, "contents", new[] { Language.SURE, Language.CANCEL });
+        Scenes.Set(toggle, "btn", btn);
+        Scenes.Set(toggle, "alterImg", image);
+        Scenes.Set(toggle, "label", Label("Label"));
+        Scenes.Set(toggle, "contents", new[] { Language.SURE, Language.CANCEL });
         var values = new List<bool>();
         toggle.onValueChanged.AddListener(values.Add);
         toggle.gameObject.SetActive(true);
@@ -171,8 +167,8 @@ public class ComponentTests : GameTest
     {
         Start();
         var auto = Add<AutoLanguage>("Auto");
-        Set(auto, "text", Label("Label"));
-        Set(auto, "language", Language.QUIT);
+        Scenes.Set(auto, "text", Label("Label"));
+        Scenes.Set(auto, "language", Language.QUIT);
         auto.gameObject.SetActive(true);
         Assert.Equal("Quit", TextOf("Label"));
         Chinese();
@@ -212,7 +208,7 @@ public class ComponentTests : GameTest
     {
         Start();
         var change = Add<ChangeScene>("Change");
-        Set(change, "index", 1);
+        Scenes.Set(change, "index", 1);
         change.gameObject.SetActive(true);
         Host.Click(Btn(change.ChangeByIndex).gameObject);
         Host.Step();

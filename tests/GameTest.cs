@@ -60,6 +60,13 @@ public abstract class GameTest : IDisposable
         Start(channel, pack);
     }
 
+    /// <summary>Opens a chapter through the loading scene, as a level card does.</summary>
+    protected static void EnterChapter(int chapter)
+    {
+        SceneController._instance.ChangeScene(chapter + 1);
+        Host.Run(1);
+    }
+
     protected static void Do(string command) { Program.Execute(command); }
 
     protected static GameObject Find(string name)

@@ -1,6 +1,6 @@
+using Example;
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
@@ -84,11 +84,6 @@ public class PropTests : GameTest
     static Animation Anim(Component c) { return c.GetComponent<Animation>(); }
     static float Normalized(Component c) { return c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime; }
     static void Near(float expected, float actual, float by = 0.1f) { Assert.InRange(actual, expected - by, expected + by); }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
 
     // Sprites
 
@@ -232,7 +227,7 @@ public class PropTests : GameTest
         player.icon = player.GetComponent<Image>();
         FramePlayData data = Frames(log, 0);
         data.hideWhenFinished = true;
-        Set(player, "data", data);
+        Scenes.Set(player, "data", data);
         Wake(player);
         Host.Run(0.1f);
         Assert.Equal("frame1", player.icon.sprite.name);
@@ -251,7 +246,7 @@ public class PropTests : GameTest
         player.icon = player.GetComponent<SpriteRenderer>();
         FramePlayData data = Frames(log, 1);
         data.destroyWhenFinished = true;
-        Set(player, "data", data);
+        Scenes.Set(player, "data", data);
         Wake(player);
         Host.Run(0.45f);
         Assert.Equal("frame1", player.icon.sprite.name);
@@ -490,11 +485,11 @@ public class PropTests : GameTest
     public void ScaleYoYosItsLoops()
     {
         var scale = Make("Pulse", null, 0, 0, typeof(VelleNix.LORVAREL.Animation.Scale)).GetComponent<VelleNix.LORVAREL.Animation.Scale>();
-        Set(scale, "from", Vector3.one);
-        Set(scale, "to", new Vector3(2, 2, 2));
-        Set(scale, "duration", 1f);
-        Set(scale, "loopCount", 2);
-        Set(scale, "loopType", LoopType.Yoyo);
+        Scenes.Set(scale, "from", Vector3.one);
+        Scenes.Set(scale, "to", new Vector3(2, 2, 2));
+        Scenes.Set(scale, "duration", 1f);
+        Scenes.Set(scale, "loopCount", 2);
+        Scenes.Set(scale, "loopType", LoopType.Yoyo);
         Wake(scale);
         Host.Run(0.4f);
         Near(1.5f, scale.transform.localScale.x);
@@ -558,8 +553,7 @@ public class PropTests : GameTest
     [Fact]
     public void AmbientVolumeFollowsDistanceAndZoom()
     {
-        SceneController._instance.ChangeScene(2);
-        for (int i = 0; i < 60 && Host.ActiveScene != 2; i++) Host.Step();
+        EnterChapter(1);
         GameObject stream = Make("Stream", null, 4, 0, typeof(AudioSource), typeof(EnvirSoundItem));
         stream.tag = Tags.ENVIR_SOUND;
         stream.GetComponent<EnvirSoundItem>().radius = 10;

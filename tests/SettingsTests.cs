@@ -98,8 +98,7 @@ public class SettingsTests : GameTest
         Start();
         GameDataManager.SetFinded(1, "target");
         GameDataManager.SetFinded(2, "target");
-        SceneController._instance.ChangeScene(2);
-        for (int i = 0; i < 60 && Host.ActiveScene != 2; i++) Host.Step();
+        EnterChapter(1);
         Host.Step();
         ViewManager._instance.Show("SettingView", null);
         Host.Step();
