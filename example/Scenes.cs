@@ -10,7 +10,8 @@ namespace Example
     {
         public ChannelType Channel;
         public PackType Pack;
-        public string Server;
+        // The game's server is not run here: by default the request stays on this machine.
+        public string Server = "http://127.0.0.1:8080";
     }
 
     /// <summary>

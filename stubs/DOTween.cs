@@ -17,8 +17,7 @@ namespace DG.Tweening
     public enum LoopType
     {
         Restart,
-        Yoyo,
-        Incremental
+        Yoyo
     }
 
     public abstract class Tween
@@ -102,19 +101,13 @@ namespace DG.Tweening
             float f = done ? 1f : pos - i;
             if (loopType == LoopType.Yoyo && i % 2 == 1)
                 f = 1f - f;
-            float k = loopType == LoopType.Incremental ? i : 0f;
             float e = EaseManager.Evaluate(ease, f, 1f);
-            setter(new Vector3(At(start.x, end.x, k, e), At(start.y, end.y, k, e), At(start.z, end.z, k, e)));
+            setter(start + (end - start) * e);
             if (done)
             {
                 active = false;
                 onComplete?.Invoke();
             }
-        }
-
-        static float At(float a, float b, float k, float e)
-        {
-            return a + (b - a) * (k + e);
         }
     }
 

@@ -163,6 +163,12 @@ public class ChapterTests : GameTest
         Do("click confirmBtn");
         Assert.False(Marked("key"));
         Assert.Empty(GameDataManager.GetChapterData(1).TargetsStatus);
+
+        // Leaving the chapter lets go of the settings hooks.
+        SceneController._instance.ChangeScene(1);
+        Host.Step();
+        Assert.Null(SettingView.clearOneStorage);
+        Assert.Null(SettingView.updateTargetItemTip);
     }
 
     [Fact]

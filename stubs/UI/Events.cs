@@ -101,8 +101,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => Calls.RemoveAll(c => c == call);
-
         public override void RemoveAllListeners() => Calls.Clear();
 
         public void Invoke()
@@ -123,8 +121,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> Calls => m_Calls ??= new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Calls.RemoveAll(c => c == call);
 
         public override void RemoveAllListeners() => Calls.Clear();
 

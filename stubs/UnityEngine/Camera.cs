@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public float depth { get; set; }
         // The viewport, normalized to the screen
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }

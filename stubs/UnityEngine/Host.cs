@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> Live = new List<GameObject>();
         internal static readonly List<Coroutine> Routines = new List<Coroutine>();
         internal static readonly List<InvokeCall> Invokes = new List<InvokeCall>();
-        internal static readonly string[] LayerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
         static bool building;
@@ -338,7 +337,6 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return true;
             if (r.frame == FrameCount) return false;
             if (w is WaitForSeconds) return Time.time >= r.since + ((WaitForSeconds)w).seconds - 1e-5f;
-            if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= r.since + ((WaitForSecondsRealtime)w).time - 1e-5f;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             if (w is Coroutine) return ((Coroutine)w).done;
             return true;
@@ -378,7 +376,7 @@ namespace UnityEngine
                 }
                 r.wait = top.Current;
                 r.frame = inEndOfFrame && !(r.wait is WaitForEndOfFrame) ? -1 : FrameCount;
-                r.since = r.wait is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
+                r.since = Time.time;
                 return;
             }
         }
@@ -420,13 +418,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float time;
-
-        public WaitForSecondsRealtime(float time) { this.time = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
@@ -436,13 +427,11 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             isDone = true;
             progress = 1;
-            completed?.Invoke(this);
         }
     }
 }

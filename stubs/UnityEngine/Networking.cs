@@ -40,10 +40,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
-        public bool isDone { get; private set; }
-
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
-
         public static UnityWebRequest Post(string uri, string postData)
         {
             return new UnityWebRequest(uri, "POST") { body = postData ?? "" };
@@ -75,7 +71,6 @@ namespace UnityEngine.Networking
                 if (isHttpError) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
                 if (downloadHandler != null) downloadHandler.text = response.Content.ReadAsStringAsync().Result;
             }
-            isDone = true;
             op.Finish();
         }
 

@@ -34,15 +34,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serializer.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Serializer.Clone(original, null, position);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Serializer.Clone(original, parent, position);
-        }
         public static Object Instantiate(Object original) { return Serializer.Clone(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Serializer.Clone(original, null, position); }
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
@@ -50,7 +41,6 @@ namespace UnityEngine
             return Serializer.Clone(original, parent, null, instantiateInWorldSpace);
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return (T[])FindObjectsOfType(typeof(T), includeInactive); }
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
@@ -153,8 +143,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string method) { foreach (var c in components.ToArray()) Host.Call(c, method); }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -190,7 +178,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string method) { owner.SendMessage(method); }
     }
 
     public class Behaviour : Component
@@ -229,12 +216,10 @@ namespace UnityEngine
             return Host.StartRoutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(r => r.owner == this && r.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopRoutines(r => r == routine); }
         public void StopCoroutine(string methodName) { Host.StopRoutines(r => r.owner == this && r.method == methodName); }
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Host.Invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Host.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get { return Host.FrameCount; } }
 
         internal static void Advance(float dt)
         {

@@ -39,12 +39,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
-        public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, name = texture.name };
-        }
     }
 
     public class AudioClip : Object
@@ -75,15 +69,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
-        }
-
 
         static string[] Extensions(Type t)
         {
@@ -412,11 +397,6 @@ namespace UnityEngine
         {
             object o = JsonConvert.DeserializeObject(json, type, settings);
             return o ?? Activator.CreateInstance(type);
-        }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         }
 
         class FieldResolver : DefaultContractResolver

@@ -90,8 +90,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -99,15 +97,9 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        // The size is sizeDelta plus the part of the parent's size between the anchors.
         public Rect rect
         {
-            get
-            {
-                var p = parent as RectTransform;
-                Vector2 size = sizeDelta + (p == null ? Vector2.zero : Vector2.Scale(anchorMax - anchorMin, p.rect.size));
-                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-            }
+            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
         }
 
         public Vector2 offsetMin

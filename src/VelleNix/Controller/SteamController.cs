@@ -383,7 +383,7 @@ namespace VelleNix.Controller
             if (!m_bStatsValid)
                 return;
 
-            // ShowSelectLVView adds one level and FindedTargetCount adds one found target. For
+            // CurrentLevel adds one level and FindedTargetCount adds one found target. For
             // example, level 7 becomes 8 and LEVEL8 unlocks on the next Update. Any other state
             // changes no count but still sets the dirty flag.
             if (eNewState == EClientGameState.CurrentLevel)
