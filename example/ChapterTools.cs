@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using VelleNix.LORVAREL;
 using VelleNix.LORVAREL.Components;
@@ -44,7 +42,7 @@ namespace Example
             Set(locator, "camController", controller);
             Toggle toggle = Ui<Image>("mapToggle", canvas, 730, 180).gameObject.AddComponent<Toggle>();
             Label("mapText", toggle.transform, 0, 0, "Map");
-            Set(toggle.onValueChanged, "m_PersistentCalls", new List<PersistentCall> { new PersistentCall { target = map, method = "SetActive" } });
+            Persistent(toggle.onValueChanged, map, "SetActive");
         }
     }
 }

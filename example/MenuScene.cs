@@ -51,6 +51,13 @@ namespace Example
                 | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
 
+        /// <summary>Gives an event one persistent call, as the inspector does.</summary>
+        internal static void Persistent(UnityEngine.Events.UnityEventBase unityEvent, Object target, string method)
+        {
+            var call = new UnityEngine.Events.PersistentCall { target = target, method = method };
+            Set(unityEvent, "m_PersistentCalls", new System.Collections.Generic.List<UnityEngine.Events.PersistentCall> { call });
+        }
+
         static partial void MenuExtras(Transform canvas);
     }
 }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using VelleNix.LORVAREL;
 using VelleNix.LORVAREL.Components;
@@ -25,7 +23,7 @@ namespace Example
             repeat.farSpeed = Ui<InputField>("farSpeed", repeat.transform, 0, 0);
             repeat.timeDown = Ui<InputField>("timeDown", repeat.transform, 0, -60);
             Button enter = Btn("enterBtn", repeat.transform, 0, -180, "enterText", "Enter");
-            Set(enter.onClick, "m_PersistentCalls", new List<PersistentCall> { new PersistentCall { target = repeat, method = "EnterGame" } });
+            Persistent(enter.onClick, repeat, "EnterGame");
         }
 
         // The countdown at the top left and the inactive time-over panel, wired to the target list.

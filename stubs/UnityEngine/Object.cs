@@ -46,9 +46,9 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
-            var found = Host.Live.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components)
+            var objects = Host.Live.Where(g => includeInactive || g.activeInHierarchy);
+            List<Object> found = type == typeof(GameObject) ? objects.ToList<Object>() : objects.SelectMany(g => g.components)
                 .Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)).ToList<Object>();
-            if (type == typeof(GameObject)) found = Host.Live.Where(g => includeInactive || g.activeInHierarchy).ToList<Object>();
             Array result = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
             return (Object[])result;
@@ -206,7 +206,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartRoutine(this, routine, null); }
