@@ -88,16 +88,6 @@ public class CameraController : MonoBehaviour {
 
         RaycastInCanvas = GameObject.Find("Canvas").GetComponent<GraphicRaycaster>();
 
-        // Values from GameController apply only for Level4Repeat and only when positive. Chapter
-        // data then overrides both whenever it is nonzero.
-        if (GameController._instance.packType == PackType.Level4Repeat)
-        {
-            if (GameController._instance.FarSpeed > 0)
-                farSpeed = GameController._instance.FarSpeed;
-            if (GameController._instance.MoveSpeed > 0)
-                moveSpeed = GameController._instance.MoveSpeed;
-        }
-
         // This always overwrites the inspector value, so the touch branch never runs.
         isPC = true;
 
@@ -115,6 +105,16 @@ public class CameraController : MonoBehaviour {
             farSpeed = chapterData.cameraScaleSpeed;
         }
         
+        // Values from GameController apply only for Level4Repeat and only when positive, over the
+        // chapter data.
+        if (GameController._instance.packType == PackType.Level4Repeat)
+        {
+            if (GameController._instance.FarSpeed > 0)
+                farSpeed = GameController._instance.FarSpeed;
+            if (GameController._instance.MoveSpeed > 0)
+                moveSpeed = GameController._instance.MoveSpeed;
+        }
+
         EnableDrag = true;
     }
 

@@ -124,9 +124,7 @@ public class FindTargetController : MonoBehaviour {
         var _gameObject = Instantiate(Resources.Load("prefab/quan")) as GameObject;
         if (_gameObject != null) {
             _gameObject.transform.position = target.transform.position;
-            // Sound plays only when AudioToggle is false, so the stored flag acts as a mute switch
-            // here.
-            if (GameDataManager.AudioToggle == false)
+            if (GameDataManager.AudioToggle)
                 SoundController._instance.PlaySound(clip, gameObject);
             Destroy(_gameObject, 1.5f);
         }

@@ -218,6 +218,11 @@ public class GameController : MonoBehaviour
             gameConfig.chapterDatas[i].cameraMoveSpeed = chapterDatas[i].cameraMoveSpeed;
             gameConfig.chapterDatas[i].cameraScaleSpeed = chapterDatas[i].cameraScaleSpeed;
         }
+        // An Audit build offers only the first language, so it always takes Chinese.
+        if (channelType.HasFlag(ChannelType.Audit))
+        {
+            type = GameEnum.LanguageType.Chinese;
+        }
         ChangeLanguage(type);
 
     }

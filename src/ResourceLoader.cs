@@ -117,15 +117,6 @@ public class ResourceLoader : MonoBehaviour
             {
                 var posChange = item.transform.position;
 
-                var tf = item.transform;
-                // Passes the position through each ancestor's TransformPoint in turn, from the
-                // nearest parent up to the root.
-                while (tf.parent != null)
-                {
-                    posChange = tf.parent.TransformPoint(posChange);
-                    tf = tf.parent;
-                }
-
                 // The int cast truncates toward zero. With the defaults, x = -915 gives 85 / 40 =
                 // 2.125, which is block 2. x = -1010 gives -0.25, which also truncates to block 0.
                 int loadIndexX = (int) ((posChange.x - xStart) / xStep);

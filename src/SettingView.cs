@@ -258,17 +258,6 @@ public class SettingView : BaseView
         
         // 更新UI文本
         BtnTextManager.ChangeBtnTextLanguage();
-        
-        // Runs as soon as the dialog opens, whatever the player then chooses.
-        EventBus.Emit(EventBus.OnGameReseted);
-
-        // Zeroes the Steam level and found counters only on builds whose channel flags include
-        // Steam.
-        if (GameController._instance.channelType.HasFlag(ChannelType.Steam))
-        {
-            SteamController.Ins.UpdateLevel(0);
-            SteamController.Ins.UpdateFindedCount(0);
-        }
     }
 
     public void OnConfim()
@@ -286,6 +275,16 @@ public class SettingView : BaseView
         else
         {
             GameDataManager.ResetAll();
+        }
+
+        EventBus.Emit(EventBus.OnGameReseted);
+
+        // Zeroes the Steam level and found counters only on builds whose channel flags include
+        // Steam.
+        if (GameController._instance.channelType.HasFlag(ChannelType.Steam))
+        {
+            SteamController.Ins.UpdateLevel(0);
+            SteamController.Ins.UpdateFindedCount(0);
         }
     }
 

@@ -20,8 +20,8 @@ public class ShowTipView : MonoBehaviour
     {
         if (mInstance != null)
         {
-            // This branch only reactivates the existing notice and leaves its text unchanged.
             mInstance.gameObject.SetActive(true);
+            mInstance.tip.text = tip;
         }
         else
         {

@@ -64,8 +64,7 @@ public class ChannelTests : GameTest
     [Fact]
     public void AuditBuildShowsTipsOpensAllLevelsKeepsOneLanguageMutesItemsAndHides()
     {
-        // The audit build is the first (Chinese) language's build.
-        Host.SystemLanguage = SystemLanguage.Chinese;
+        // The audit build is the first (Chinese) language's build, on an English system too.
         Start(ChannelType.Audit);
         Assert.Equal("确定 (5秒)", TextOf("HealthTipsButtonText"));
         Do("click HealthTipsButton");

@@ -75,6 +75,7 @@ public class ChapterTests : GameTest
         Assert.Equal(1, FindTargetController.instance.findedTargetCount);
         Assert.True(Marked("key") && !Marked("cup"));
         Assert.Equal(Target("key").transform.position, Find("quan(Clone)").transform.position);
+        Assert.True(FindTargetController.instance.GetComponent<AudioSource>().isPlaying);
         Host.Run(1.5f);
         Assert.Null(Find("quan(Clone)"));
         Do("click key");

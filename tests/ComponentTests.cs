@@ -133,6 +133,8 @@ public class ComponentTests : GameTest
         Assert.Equal("退出", alter.text.text);
         alter.Index = -1;
         Assert.Null(alter.text.text);
+        Chinese();
+        Assert.Null(alter.text.text);
     }
 
     [Fact]
@@ -255,9 +257,13 @@ public class ComponentTests : GameTest
     {
         SpriteRenderer near = Picture("near", 50, "AreaTest/near"), far = Picture("far", 300, "AreaTest/far");
         SpriteRenderer outside = Picture("outside", 5000, "AreaTest/near");
+        // A picture inside a group is binned by its world position.
+        SpriteRenderer grouped = Picture("grouped", 50, "AreaTest/near");
+        grouped.transform.parent = new GameObject("group") { transform = { position = new Vector3(300, 0, 0) } }.transform;
         var loader = new GameObject("Loader").AddComponent<ResourceLoader>();
         Host.Run(0.5f);
         Assert.Equal("near", near.sprite.name);
+        Assert.Equal("near", grouped.sprite.name);
         Assert.Null(far.sprite);
         Assert.Contains("Log:ComputerInitialData X:150 Y:25", logs);
         loader.transform.position = new Vector3(300, 0, 0);

@@ -67,6 +67,7 @@ public class HelperTests : GameTest
         Assert.Equal("25.00m", GameTools.FormatNumber(25000000));
         Assert.Equal("1.50b", GameTools.FormatNumber(1500000000));
         Assert.Equal("**", GameTools.FormatSymbol("*", 2));
+        Assert.Equal("", GameTools.FormatSymbol("*", -1));
     }
 
     [Fact]

@@ -118,9 +118,11 @@ public class LevelSelectTests : GameTest
     public void ADemoPackRefusesCardsPastItsSizeInTheLanguagesWording(PackType pack, int firstRefused)
     {
         OpenSelect(pack: pack);
-        GlobalFunction.UnlockLevels = true;
         Do("click GateItem(Clone) " + firstRefused);
         Assert.Equal("Not available in the demo.", Tip);
+        Do("click GateItem(Clone) " + (firstRefused - 1));
+        Assert.Equal("Not enough items found in the previous level", Tip);
+        GlobalFunction.UnlockLevels = true;
         Host.Run(1.1f);
         GameDataManager.SetLanguageIndex((int)GameEnum.LanguageType.ChineseTraditional);
         Do("click GateItem(Clone) " + firstRefused);

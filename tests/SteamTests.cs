@@ -74,6 +74,10 @@ public class SteamTests : GameTest
 
         Do("click SettingBtn");
         Do("click resetBtn");
+        Do("click cancelBtn");
+        Assert.Equal(300, Stat("FindedTargetCount"));
+        Do("click resetBtn");
+        Do("click confirmBtn");
         Assert.Equal(0, Stat("FindedTargetCount"));
         Assert.Equal(0, Stat("CurrentLevel"));
         Assert.True(Achieved("FIND_300"));

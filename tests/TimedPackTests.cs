@@ -22,9 +22,9 @@ public class TimedPackTests : GameTest
         Assert.Equal(4, Host.ActiveScene);
         Assert.Equal(2, GameController._instance.MoveSpeed);
         Assert.Equal(30, GameController._instance.FarSpeed);
-        // The chapter's own speeds from config are not 0, so they win over the entered ones.
+        // The entered speeds win over the chapter's own speeds from config.
         var cam = Camera.main.GetComponent<CameraController>();
-        Assert.Equal(new[] { 0.6f, 1.2f }, new[] { cam.moveSpeed, cam.farSpeed });
+        Assert.Equal(new[] { 2f, 30f }, new[] { cam.moveSpeed, cam.farSpeed });
         Assert.Equal("01:59", TextOf("countDownText"));
         Host.Run(1);
         Assert.Equal("01:58", TextOf("countDownText"));

@@ -147,7 +147,7 @@ namespace GameScripts.Tools
         /// </summary>
         public static string FormatSymbol(string symbol, int count)
         {
-            var sb = new System.Text.StringBuilder(count);
+            var sb = new System.Text.StringBuilder(System.Math.Max(count, 0));
 
             for (int i = 0; i < count; i++)
             {

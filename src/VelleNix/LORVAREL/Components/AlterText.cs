@@ -26,7 +26,7 @@ namespace VelleNix.LORVAREL.Components
 
         private void OnLanguageChanged(int obj)
         {
-            text.text = GameController._instance.gameConfig.languageCache.GetText(contents[_index]);
+            Index = _index;
         }
 
         public int Index
