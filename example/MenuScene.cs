@@ -11,17 +11,19 @@ namespace Example
         static void MainMenu()
         {
             Transform canvas = Canvas();
+            var controller = Node("GameController", null).AddComponent<GameController>();
 
-            GameObject tips = Ui<Image>("HealthTips", canvas, 0, 0, 900, 600).gameObject;
+            // The tips are kept with the GameController, on a canvas of their own.
+            GameObject tips = Ui<Image>("HealthTips", Canvas("HealthTipsCanvas", controller.transform), 0, 0, 900, 600).gameObject;
             tips.SetActive(false);
             var healthTips = tips.AddComponent<HealthTips>();
             Set(healthTips, "countDownTime", 5);
-            Set(healthTips, "textContent", Label("HealthTipsContent", tips.transform, 0, 80));
+            Set(healthTips, "textContent", Label("HealthTipsContent", tips.transform, 0, 80,
+                "健康游戏忠告\n抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。\n适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。"));
             Button sure = Btn("HealthTipsButton", tips.transform, 0, -220);
             Set(healthTips, "btnSure", sure);
             Set(healthTips, "textOnBtn", Label("HealthTipsButtonText", sure.transform, 0, 0));
 
-            var controller = Node("GameController", null).AddComponent<GameController>();
             controller.packType = Options.Pack;
             controller.channelType = Options.Channel;
             controller.version = 1;

@@ -9,8 +9,9 @@ namespace Example
 {
     /// <summary>
     /// Plays the Unity player's part: starts the game at scene 0, runs frames, and carries out the
-    /// commands read from standard input (click NAME [N], set NAME VALUE, scroll AMOUNT,
-    /// wait SECONDS, quit), printing the scene and the texts on screen after each.
+    /// commands read from standard input (click NAME [N], doubleclick NAME [N], drag NAME DX DY,
+    /// set NAME VALUE, scroll AMOUNT, wait SECONDS, quit), printing the scene and the texts on
+    /// screen after each.
     /// </summary>
     public static class Program
     {
@@ -56,6 +57,16 @@ namespace Example
                 case "click":
                     Click(Find(words[1], words.Length > 2 ? int.Parse(words[2]) : 1));
                     break;
+                case "doubleclick":
+                    GameObject target = Find(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+                    Click(target);
+                    Host.Step();
+                    Click(target);
+                    break;
+                case "drag":
+                    string[] delta = words[2].Split(' ');
+                    Drag(Find(words[1], 1), new Vector2(float.Parse(delta[0], CultureInfo.InvariantCulture), float.Parse(delta[1], CultureInfo.InvariantCulture)));
+                    break;
                 case "set":
                     Set(Find(words[1], 1), words[2]);
                     break;
@@ -87,10 +98,36 @@ namespace Example
                 Host.Click(go);
                 return;
             }
-            Host.MoveMouse(Camera.main.WorldToScreenPoint(go.transform.position));
+            // A frame passes between the move and the press, so the move is not taken as a drag.
+            Host.MoveMouse(OnScreen(go));
+            Host.Step();
             Host.Press();
             Host.Step();
             Host.Release();
+        }
+
+        // The button goes down over the object, the pointer moves by delta over five frames, and
+        // the button comes up.
+        static void Drag(GameObject go, Vector2 delta)
+        {
+            Vector2 start = OnScreen(go);
+            Host.MoveMouse(start);
+            Host.Step();
+            Host.Press();
+            Host.Step();
+            for (int i = 1; i <= 5; i++)
+            {
+                Host.MoveMouse(start + delta * i / 5);
+                Host.Step();
+            }
+            Host.Release();
+        }
+
+        // UI objects stand at their place on screen; scene objects are seen through the main camera.
+        static Vector2 OnScreen(GameObject go)
+        {
+            Vector3 p = go.transform is RectTransform ? go.transform.position : Camera.main.WorldToScreenPoint(go.transform.position);
+            return new Vector2(p.x, p.y);
         }
 
         static void Set(GameObject go, string value)
@@ -108,6 +145,11 @@ namespace Example
             var sb = new StringBuilder();
             int scene = Host.ActiveScene;
             sb.Append("== scene ").Append(scene).Append(' ').AppendLine(scene >= 0 ? Host.SceneNames[scene] : "");
+            if (scene >= 2 && scene <= 11 && Camera.main != null)
+            {
+                Vector3 p = Camera.main.transform.position;
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  [camera] x {0:0.##} y {1:0.##} size {2:0.##}", p.x, p.y, Camera.main.orthographicSize));
+            }
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
             {
                 sb.Append("  [").Append(text.name).Append("] ").AppendLine(text.text.Replace("\n", " / "));

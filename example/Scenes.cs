@@ -88,9 +88,9 @@ namespace Example
             return image.gameObject.AddComponent<Button>();
         }
 
-        internal static Transform Canvas()
+        internal static Transform Canvas(string name = "Canvas", Transform parent = null)
         {
-            var canvas = Node("Canvas", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+            var canvas = Node(name, parent, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
             var rt = (RectTransform)canvas.transform;
             rt.sizeDelta = new Vector2(Screen.width, Screen.height);
             rt.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);

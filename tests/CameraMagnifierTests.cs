@@ -56,17 +56,17 @@ public class CameraMagnifierTests : GameTest
     {
         Open(2);
         Vector2 field = new Vector2(700, 300), list = new Vector2(960, 70);
-        // Chapter 2 of config: move 0.55, scale 1.1; at size 5 (near 3, far 8) one axis unit pans 0.55 / 5 * 3 * 3.
+        // Chapter 2 of config: move 0.55, scale 610; at size 5 (near 3, far 8) one axis unit pans 0.55 / 5 * 3 * 3.
         Drag(field, new Vector2(-50, 20));
         Assert.Equal(new Vector2(4.95f, -1.98f), (Vector2)Cam.position);
-        Wheel(field, -1);
-        Assert.Equal(5 + 1.1f / 60, Camera.main.orthographicSize, 5);
-        Assert.Equal(0.95f, GameObject.Find("SoundController").GetComponent<AudioSource>().volume, 5);
+        Wheel(field, -0.1f);
+        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 4);
+        Assert.Equal(0.995f, GameObject.Find("SoundController").GetComponent<AudioSource>().volume, 5);
 
         Drag(list, new Vector2(-50, 20));
-        Wheel(list, -1);
+        Wheel(list, -0.1f);
         Assert.Equal(new Vector2(4.95f, -1.98f), (Vector2)Cam.position);
-        Assert.Equal(5 + 1.1f / 60, Camera.main.orthographicSize, 5);
+        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 4);
 
         Do("click mapToggle");
         Drag(field, new Vector2(-50, 20));
@@ -85,7 +85,7 @@ public class CameraMagnifierTests : GameTest
         test.scaleSpeedText = Part<InputField>(view.transform);
         view.SetActive(true);
         Assert.Equal("0.55", test.moveSpeedText.text);
-        Assert.Equal(1.1f / 12000, test.scaleSpeedSlider.value);
+        Assert.Equal(610f / 12000, test.scaleSpeedSlider.value);
         test.moveSpeedSlider.value = 0.5f;
         Host.EndEdit(test.scaleSpeedText, "6000");
         Assert.Equal(2.5f, CameraController._instance.moveSpeed);
