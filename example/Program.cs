@@ -98,11 +98,7 @@ namespace Example
                 Host.Click(go);
                 return;
             }
-            // A frame passes between the move and the press, so the move is not taken as a drag.
-            Host.MoveMouse(OnScreen(go));
-            Host.Step();
-            Host.Press();
-            Host.Step();
+            PressOver(go);
             Host.Release();
         }
 
@@ -110,17 +106,24 @@ namespace Example
         // the button comes up.
         static void Drag(GameObject go, Vector2 delta)
         {
-            Vector2 start = OnScreen(go);
-            Host.MoveMouse(start);
-            Host.Step();
-            Host.Press();
-            Host.Step();
+            Vector2 start = PressOver(go);
             for (int i = 1; i <= 5; i++)
             {
                 Host.MoveMouse(start + delta * i / 5);
                 Host.Step();
             }
             Host.Release();
+        }
+
+        // A frame passes between the move and the press, so the move is not taken as a drag.
+        static Vector2 PressOver(GameObject go)
+        {
+            Vector2 start = OnScreen(go);
+            Host.MoveMouse(start);
+            Host.Step();
+            Host.Press();
+            Host.Step();
+            return start;
         }
 
         // UI objects stand at their place on screen; scene objects are seen through the main camera.

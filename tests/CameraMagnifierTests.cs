@@ -60,13 +60,13 @@ public class CameraMagnifierTests : GameTest
         Drag(field, new Vector2(-50, 20));
         Assert.Equal(new Vector2(4.95f, -1.98f), (Vector2)Cam.position);
         Wheel(field, -0.1f);
-        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 4);
+        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 5);
         Assert.Equal(0.995f, GameObject.Find("SoundController").GetComponent<AudioSource>().volume, 5);
 
         Drag(list, new Vector2(-50, 20));
         Wheel(list, -0.1f);
         Assert.Equal(new Vector2(4.95f, -1.98f), (Vector2)Cam.position);
-        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 4);
+        Assert.Equal(5 + 61f / 60, Camera.main.orthographicSize, 5);
 
         Do("click mapToggle");
         Drag(field, new Vector2(-50, 20));
