@@ -52,7 +52,7 @@ public class ChangeSprite : MonoBehaviour {
         // time.
         if (!isOn)
         {
-            StartCoroutine(Enumerator());
+            StartCoroutine("Enumerator");
         }
         else
         {
@@ -153,7 +153,7 @@ public class ChangeSprite : MonoBehaviour {
             ShowOrHideChild(false);//关闭子物体的显示范围
         }
         GetComponent<BoxCollider2D>().enabled = true;
-        StopCoroutine(Enumerator());
+        StopCoroutine("Enumerator");
 
     }
 }

@@ -65,11 +65,11 @@ public class ClickDisPlayToAnimator : MonoBehaviour
                 //点击循环播放， 固定时间后隐藏
                 if (!isOn)
                 {
-                    StartCoroutine(Ie());
+                    StartCoroutine("Ie");
                 }
                 else
                 {
-                    StopCoroutine(Ie());
+                    StopCoroutine("Ie");
                     AniTargetActive = false;
                     isOn = false;
                     HideObjs(true);
@@ -110,7 +110,7 @@ public class ClickDisPlayToAnimator : MonoBehaviour
         isOn = false;
         HideObjs(true);
         SoundController._instance.StopSound(this.gameObject);
-        StopCoroutine(Ie());
+        StopCoroutine("Ie");
     }
 
     /// <summary>

@@ -44,13 +44,11 @@ public class ClickDisplaySprite : MonoBehaviour
         SoundController._instance.PlaySound(clip, gameObject);
         if (!isClick)
         {
-            StartCoroutine(Ie());
+            StartCoroutine("Ie");
         }
         else
         {
-            // A new iterator is passed here, so the running wait keeps going and will hide the
-            // children again when it ends.
-            StopCoroutine(Ie());
+            StopCoroutine("Ie");
             isClick = false;
             ShowOrHideTarget(false);
         }

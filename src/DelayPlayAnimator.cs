@@ -38,7 +38,8 @@ public class DelayPlayAnimator : MonoBehaviour
         {
             // delayTime needs at least as many entries as target.
             yield return new WaitForSeconds(delayTime[i]);
-            target[i].GetComponent<Animator>().enabled = true;
+            if (target[i].GetComponent<Animator>())
+                target[i].GetComponent<Animator>().enabled = true;
         }
     }
 }

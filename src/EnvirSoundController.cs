@@ -61,7 +61,7 @@ public class EnvirSoundController : MonoBehaviour
                 // reaches zero, then it is stopped and reset to 0.
                 if(envirSoundTargets[i].GetComponent<AudioSource>().volume > 0)
                 {
-                    envirSoundTargets[i].GetComponent<AudioSource>().volume = veiticalRatio - (distance - radius) * veiticalRatio * GlobalFunction.soundBgVolume;
+                    envirSoundTargets[i].GetComponent<AudioSource>().volume = (veiticalRatio - (distance - radius) * veiticalRatio) * GlobalFunction.soundBgVolume;
                 }
                 else
                 {

@@ -7,6 +7,7 @@
  * of every dictionary, and each call builds a fresh dictionary.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class FindTargetCache : ScriptableObject
@@ -47,7 +48,7 @@ public class FindTargetCache : ScriptableObject
                         float v;
                         // A segment that fails to parse, such as an empty one from "1##2", leaves
                         // v at 0 instead of throwing.
-                        float.TryParse(s_value[i], out v);
+                        float.TryParse(s_value[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v);
                         float_value[i] = v;
                     }
                     singlePosList.Add(float_value);
@@ -261,7 +262,7 @@ public class FindTargetCache : ScriptableObject
                     for (int i = 0; i < s_value.Length; i++)
                     {
                         float v;
-                        float.TryParse(s_value[i], out v);
+                        float.TryParse(s_value[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v);
                         float_value[i] = v;
                     }
                     singlePosList.Add(float_value);

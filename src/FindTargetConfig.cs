@@ -48,16 +48,18 @@ public class FindTargetConfig
     private static DataRowCollection ReadExcel(string filePath, ref int columnNum, ref int rowNum)
     {
         //使用流的形式读取
-        FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        using (FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
         //把Excel文件中的数据写入DataSet中
-        IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
-        // The whole workbook is loaded into a DataSet, but only Tables[0], the first sheet, is
-        // read.
-        DataSet result = excelReader.AsDataSet();
-        //获取行数和列数
-        columnNum = result.Tables[0].Columns.Count;
-        rowNum = result.Tables[0].Rows.Count;
-        //将Excel中的数据放到数据集中
-        return result.Tables[0].Rows;
+        using (IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream))
+        {
+            // The whole workbook is loaded into a DataSet, but only Tables[0], the first sheet, is
+            // read.
+            DataSet result = excelReader.AsDataSet();
+            //获取行数和列数
+            columnNum = result.Tables[0].Columns.Count;
+            rowNum = result.Tables[0].Rows.Count;
+            //将Excel中的数据放到数据集中
+            return result.Tables[0].Rows;
+        }
     }
 }

@@ -259,16 +259,19 @@ public class GameController : MonoBehaviour
     {
         public ActionData[] actions;
 
+        [System.Serializable]
         public struct ActionData
         {
             public Action action;
 
+            [System.Serializable]
             public struct Action
             {
                 public TypeInfo type;
                 public string title;
                 public string content;
                 public int display_duration_seconds;
+                [System.Serializable]
                 public struct TypeInfo
                 {
                     public string id;

@@ -29,10 +29,8 @@ public static class GlobalFunction{
 				break;
 			case GameEnum.TargetTweenStyle.birdFly1:
 				to = new Vector3 (9f, 0f, 0f);
-	          	target.DOMove(to, 5f);
-	          	// This runs right after the tween starts, so the position rarely equals the end
-	          	// point and the object is usually not destroyed.
-	          	DestroyTarget(target, to);
+	          	// Destroyed once the tween has brought it to the end point.
+	          	target.DOMove(to, 5f).OnComplete(() => DestroyTarget(target, to));
 	          	SoundController._instance.StopSound(target.gameObject);
 			break;
 			case GameEnum.TargetTweenStyle.car:

@@ -135,9 +135,8 @@ public class PlayTween : MonoBehaviour {
 
     IEnumerator PingPongEnumerator() {
         yield return new WaitForSeconds(delayPlayingTime);
-        // Flips facing by negating X scale; the int cast truncates, so 0.5 becomes 0 and the
-        // object collapses.
-        int direction = (int)transform.localScale.x * -1;
+        // Flips facing by negating X scale.
+        float direction = transform.localScale.x * -1;
         transform.DOScaleX(direction, 0.2f);
         StopCoroutine("PingPongEnumerator");
         // Swaps ends each leg, so it goes back and forth forever.

@@ -117,10 +117,10 @@ public class ResourceLoader : MonoBehaviour
             {
                 var posChange = item.transform.position;
 
-                // The int cast truncates toward zero. With the defaults, x = -915 gives 85 / 40 =
-                // 2.125, which is block 2. x = -1010 gives -0.25, which also truncates to block 0.
-                int loadIndexX = (int) ((posChange.x - xStart) / xStep);
-                int loadIndexY = (int) ((posChange.y - yStart) / yStep);
+                // Rounded down. With the defaults, x = -915 gives 85 / 40 = 2.125, which is block 2.
+                // x = -1010 gives -0.25, which is block -1, outside the grid.
+                int loadIndexX = Mathf.FloorToInt((posChange.x - xStart) / xStep);
+                int loadIndexY = Mathf.FloorToInt((posChange.y - yStart) / yStep);
 
                 if (loadIndexX < xCount && loadIndexX >= 0 && loadIndexY < yCount && loadIndexY >= 0)
                 {
@@ -155,9 +155,9 @@ public class ResourceLoader : MonoBehaviour
         while (true)
         {
             var posChange = gameObject.transform.position;
-            int loadIndexX = (int) ((posChange.x - xStart) / xStep);
+            int loadIndexX = Mathf.FloorToInt((posChange.x - xStart) / xStep);
 
-            int loadIndexY = (int) ((posChange.y - yStart) / yStep);
+            int loadIndexY = Mathf.FloorToInt((posChange.y - yStart) / yStep);
 
             CheckAndPushLoadBlockVaild(loadIndexX, loadIndexY);
             CheckAndPushLoadBlockVaild(loadIndexX, loadIndexY - 1);
@@ -249,7 +249,7 @@ public class ResourceLoader : MonoBehaviour
                 {
                     ImageData item = (ImageData) blockLoadInfo.BlockDataList[i];
 
-                    SpriteRenderer spriteRenderer = item.gameObject.GetComponent<SpriteRenderer>();
+                    SpriteRenderer spriteRenderer = item != null ? item.gameObject.GetComponent<SpriteRenderer>() : null;
 
                     if (item != null && spriteRenderer != null)
                     {

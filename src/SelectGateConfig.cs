@@ -45,13 +45,15 @@ public class SelectGateConfig
 
     private static DataRowCollection ReadExcel(string filePath, ref int columnNum, ref int rowNum)
     {
-        FileStream stream =
+        using (FileStream stream =
             File.Open(filePath, FileMode.Open, FileAccess.Read,
-                FileShare.Read);
-        IExcelDataReader excelDataReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
-        DataSet dataSet = excelDataReader.AsDataSet();
-        columnNum = dataSet.Tables[0].Columns.Count;
-        rowNum = dataSet.Tables[0].Rows.Count;
-        return dataSet.Tables[0].Rows;
+                FileShare.Read))
+        using (IExcelDataReader excelDataReader = ExcelReaderFactory.CreateOpenXmlReader(stream))
+        {
+            DataSet dataSet = excelDataReader.AsDataSet();
+            columnNum = dataSet.Tables[0].Columns.Count;
+            rowNum = dataSet.Tables[0].Rows.Count;
+            return dataSet.Tables[0].Rows;
+        }
     }
 }

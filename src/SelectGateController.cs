@@ -22,7 +22,7 @@ public class SelectGateController : MonoBehaviour {
             instance = GetComponent<SelectGateController>();
         }
 
-        selectGateCache =new  SelectGateCache();
+        selectGateCache =ScriptableObject.CreateInstance<SelectGateCache>();
         selectGateStorage=new SelectGateStorage();
         selectGateStorage.ReadJsonData();
     }

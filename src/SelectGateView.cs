@@ -25,7 +25,7 @@ public class SelectGateView : MonoBehaviour
     private SelectGateCache man;
     private Dictionary<int, List<TargetItem>> dataDic;
     /// <summary>
-    /// Card indices kept on audit channels; Update also maps its loop index through this array.
+    /// Card indices kept on audit channels; there Update also maps its loop index through this array.
     /// </summary>
     private readonly int[] _showInAudixChannel = {0, 1, 2, 3, 4, 5, 6, 7, 8, 9};
     // Use this for initialization
@@ -101,7 +101,7 @@ public class SelectGateView : MonoBehaviour
                 // 0.278, so card 2 is picked; the last card always matches.
                 if (horizontalScrollbar.GetComponent<Scrollbar>().value<0.0555+i*(1/(childCount-1.0f)))
                 {
-                    int idx = _showInAudixChannel[i];
+                    int idx = GameController._instance.channelType.HasFlag(ChannelType.Audit) ? _showInAudixChannel[i] : i;
                     Transform gateItem = parent.GetChild(idx);
                     gateItem.transform.localScale=new Vector3(1,1,0);
 

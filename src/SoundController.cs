@@ -58,7 +58,9 @@ public class SoundController : MonoBehaviour
     {
         // Volume steps by value and is held in the 0 to 1 range.
         audioSource.volume = Mathf.Clamp(audioSource.volume + value, 0.0f, 1.0f);
-        audioSource.clip = bgMusic[0];
+        // A playing clip is kept: changing it would cut the scene's music.
+        if (!audioSource.isPlaying)
+            audioSource.clip = bgMusic[0];
     }
 
     public void PlayBgSound(int sceneIndex)
@@ -109,8 +111,9 @@ public class SoundController : MonoBehaviour
     /// </summary>
     private IEnumerator Enumerator(AudioClip clip, GameObject gameObject)
     {
+        AudioSource audioSource = gameObject.GetComponent<AudioSource>();
         yield return new WaitForSeconds(clip.length);
-        AudioSource.Destroy(gameObject.GetComponent<AudioSource>());
+        AudioSource.Destroy(audioSource);
         StopCoroutine(Enumerator(clip, gameObject));
     }
 }

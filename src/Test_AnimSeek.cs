@@ -57,12 +57,12 @@ public class Test_AnimSeek : MonoBehaviour
         animator.playbackTime = m_CurTime;
         animator.Update(0);
         // Each frame a key is held moves the time by 0.014285714, so 70 frames move it by about
-        // 1.0. Right wins when both keys are held, and the time wraps between 0 and 1.7.
+        // 1.0. Right wins when both keys are held, and the time wraps between 0 and kDuration.
         m_CurTime += 0.014285714f * dir;
 
-        if (m_CurTime > 1.7f)
+        if (m_CurTime > kDuration)
             m_CurTime = 0.0f;
         if (m_CurTime < 0.0f)
-            m_CurTime = 1.7f;
+            m_CurTime = kDuration;
     }
 }

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace Excel
 {
-    public interface IExcelDataReader
+    public interface IExcelDataReader : IDisposable
     {
         DataSet AsDataSet();
     }
@@ -59,5 +59,7 @@ namespace Excel
             while (reader.NextResult());
             return dataSet;
         }
+
+        public void Dispose() { reader.Dispose(); }
     }
 }

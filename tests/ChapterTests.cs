@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -176,15 +177,25 @@ public class ChapterTests : GameTest
     public void CacheTablesKeepRowsAlignedPerChapter()
     {
         var cache = ScriptableObject.CreateInstance<FindTargetCache>();
-        cache.dataList.Add(new TargetItem { chapterId = 2, pos = "1#2#3&4#5#6", parent = "0", offect = "0" });
+        cache.dataList.Add(new TargetItem { chapterId = 2, pos = "1.5#2#3&4#5#6", parent = "0", offect = "0" });
         cache.dataList.Add(new TargetItem { chapterId = 11, pos = "0", parent = "a", offect = "0" });
-        cache.dataList.Add(new TargetItem { chapterId = 2, pos = "0", parent = "a&b", offect = "1#2&3#4" });
+        cache.dataList.Add(new TargetItem { chapterId = 2, pos = "0", parent = "a&b", offect = "1#2&3#4.5" });
         Assert.Equal(new[] { 2 }, cache.DataDic().Keys);
-        Assert.Equal(new[] { new[] { 1f, 2, 3 }, new[] { 4f, 5, 6 } }, cache.PosDic()[2][0]);
+        // The cells are read with a dot decimal whatever the machine's culture.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(new[] { new[] { 1.5f, 2, 3 }, new[] { 4f, 5, 6 } }, cache.PosDic()[2][0]);
+            Assert.Equal(new[] { 3f, 4.5f }, cache.OffectDic()[2][1][1]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(new[] { new float[1] }, cache.PosDic()[2][1]);
         Assert.Equal(new[] { "0" }, cache.ParentDic()[2][0]);
         Assert.Equal(new[] { "a", "b" }, cache.ParentDic()[2][1]);
         Assert.Equal(new[] { new float[2] }, cache.OffectDic()[2][0]);
-        Assert.Equal(new[] { 3f, 4 }, cache.OffectDic()[2][1][1]);
     }
 }

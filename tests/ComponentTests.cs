@@ -255,6 +255,8 @@ public class ComponentTests : GameTest
     [Fact]
     public void ResourceLoaderLoadsTheBlocksAroundItsObject()
     {
+        // A picture binned and then destroyed before its block loads is passed over.
+        GameObject gone = Picture("gone", 300, "AreaTest/far").gameObject;
         SpriteRenderer near = Picture("near", 50, "AreaTest/near"), far = Picture("far", 300, "AreaTest/far");
         SpriteRenderer outside = Picture("outside", 5000, "AreaTest/near");
         // A picture inside a group is binned by its world position.
@@ -266,6 +268,7 @@ public class ComponentTests : GameTest
         Assert.Equal("near", grouped.sprite.name);
         Assert.Null(far.sprite);
         Assert.Contains("Log:ComputerInitialData X:150 Y:25", logs);
+        UnityEngine.Object.Destroy(gone);
         loader.transform.position = new Vector3(300, 0, 0);
         Host.Run(0.5f);
         Assert.Equal("far", far.sprite.name);

@@ -55,6 +55,12 @@ public class LevelSelectTests : GameTest
         Host.Run(0.2f);
         Assert.Equal(1, Host.ActiveScene);
 
+        // An eleventh card takes part as well: at the bar's end it is the one that grows.
+        Object.Instantiate(Resources.Load("prefab/GateItem"), Find("Content").transform, true);
+        Find("Scrollbar Horizontal").GetComponent<Scrollbar>().value = 1;
+        Host.Step();
+        Assert.Equal(1, Card(11).transform.localScale.x);
+
         Do("click CloseBtn");
         Assert.Equal(0, Host.ActiveScene);
     }
@@ -66,6 +72,8 @@ public class LevelSelectTests : GameTest
         GameObject controller = Find("GameController");
         AudioSource music = Find("SoundController").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
+        Assert.Equal("bg1", music.clip.name);
+        SoundController._instance.ChangeBgMusicValue(-0.1f);
         Assert.Equal("bg1", music.clip.name);
         Host.Click(Card(1).gameObject);
         var shown = new List<string>();

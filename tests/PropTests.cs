@@ -116,6 +116,25 @@ public class PropTests : GameTest
     }
 
     [Fact]
+    public void ChangeSpriteTappedToEndEarlyThenAgainKeepsTheNewDisplayForItsWholeWait()
+    {
+        var prop = Prop<ChangeSprite>(0);
+        prop.sprite = new[] { Art(0), Art(1) };
+        prop.changeSprStyle = ChangeSprStyle.BirdMouth;
+        SpriteRenderer shown = prop.GetComponent<SpriteRenderer>();
+        Make("inside", prop.transform, 0, 0);
+        Wake(prop);
+        Click(prop);
+        Host.Run(0.3f);
+        Click(prop);
+        Assert.Equal("frame0", shown.sprite.name);
+        Host.Run(0.3f);
+        Click(prop);
+        Host.Run(0.6f);
+        Assert.Equal("frame1", shown.sprite.name);
+    }
+
+    [Fact]
     public void ChangeSpriteOneByOneAdvancesAndStaysOnTheLast()
     {
         var prop = Prop<ChangeSpriteOneByOne>(0);
@@ -147,6 +166,17 @@ public class PropTests : GameTest
         Host.Run(1);
         Assert.False(a.activeSelf || b.activeSelf);
         Assert.True(prop.GetComponent<BoxCollider2D>().enabled);
+
+        // With one child the collider stays on: a tap hides it early, and a new display keeps its whole wait.
+        b.transform.SetParent(null);
+        Click(prop);
+        Host.Run(0.3f);
+        Click(prop);
+        Assert.False(a.activeSelf);
+        Host.Run(0.3f);
+        Click(prop);
+        Host.Run(0.6f);
+        Assert.True(a.activeSelf);
     }
 
     [Fact]
@@ -298,6 +328,16 @@ public class PropTests : GameTest
         Host.Run(0.6f);
         Assert.True(!anim.activeSelf && still.activeSelf);
         Assert.Null(Sound(prop));
+
+        // A tap ends the display early; a new one keeps its whole wait.
+        Click(prop);
+        Host.Run(0.2f);
+        Click(prop);
+        Assert.False(anim.activeSelf);
+        Host.Run(0.1f);
+        Click(prop);
+        Host.Run(0.3f);
+        Assert.True(anim.activeSelf && !still.activeSelf);
     }
 
     [Fact]
@@ -412,8 +452,9 @@ public class PropTests : GameTest
         Host.Run(0.5f);
         Near(30 / 70f, Normalized(seek), 0.02f);
         Host.SetKey(KeyCode.LeftArrow, true);
+        // Past 0 the time wraps to the end of the one-second recording and goes on from there.
         Host.Run(0.7f);
-        Assert.Equal(seek.recorderStopTime, Normalized(seek));
+        Near(1 - 10 / 70f, Normalized(seek), 0.02f);
     }
 
     // Tweens
@@ -433,6 +474,7 @@ public class PropTests : GameTest
     public void PlayTweenMovesLinesPingPongsAndYoYos()
     {
         PlayTween line = Mover(-4, TweenStyle.line), ping = Mover(0, TweenStyle.pingpong), yoyo = Mover(4, TweenStyle.yoyo);
+        ping.transform.localScale = new Vector3(0.5f, 1, 1);
         GameObject rider = Make("rider", line.transform, 0, 0);
         Wake(line, ping, yoyo);
         Host.Run(1.1f);
@@ -445,7 +487,7 @@ public class PropTests : GameTest
         Near(1.33f, ping.transform.position.x);
         Near(5.33f, yoyo.transform.position.x);
         Assert.True(rider.activeSelf);
-        Assert.Equal(-1, ping.transform.localScale.x);
+        Assert.Equal(-0.5f, ping.transform.localScale.x);
         Assert.Equal(1, yoyo.transform.localScale.x);
     }
 
@@ -515,8 +557,7 @@ public class PropTests : GameTest
         Host.Run(0.15f);
         Assert.InRange(car.transform.position.x, 0, 1.5f);
         Host.Run(3);
-        Assert.Equal(new Vector3(9, 0, 0), bird.transform.position);
-        Assert.NotNull(Find("bird"));
+        Assert.Null(Find("bird"));
     }
 
     // Sound
@@ -576,5 +617,13 @@ public class PropTests : GameTest
         Host.Run(0.05f);
         Assert.False(source.isPlaying);
         Assert.Equal(0, source.volume);
+
+        // With the background volume at zero a source that leaves its radius goes quiet and stops.
+        stream.transform.position = new Vector3(4, 0, 0);
+        Host.Step();
+        GlobalFunction.soundBgVolume = 0;
+        stream.transform.position = new Vector3(10.5f, 0, 0);
+        Host.Run(0.05f);
+        Assert.False(source.isPlaying);
     }
 }

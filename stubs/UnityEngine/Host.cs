@@ -253,8 +253,8 @@ namespace UnityEngine
                 DestroyNow(comp.gameObject);
                 return;
             }
-            obj.destroyed = true;
             if (comp != null) comp.gameObject.components.Remove(comp);
+            obj.destroyed = true;
         }
 
         static void MouseDown()

@@ -168,7 +168,8 @@ namespace UnityEngine
         }
 
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public GameObject gameObject { get { return owner; } }
+        // As in Unity, a destroyed component has no gameObject to give.
+        public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException("The " + GetType().Name + " has been destroyed"); return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string t) { return owner.tag == t; }

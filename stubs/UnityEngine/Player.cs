@@ -172,6 +172,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public static class Debug
     {
         public static void Log(object message) { Application.Log(Convert.ToString(message), LogType.Log); }

@@ -401,9 +401,18 @@ namespace UnityEngine
 
         class FieldResolver : DefaultContractResolver
         {
+            // Fields of the game's own classes and structs are kept only when the type is [Serializable].
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return Serializer.Fields(objectType).Cast<MemberInfo>().ToList();
+                return Serializer.Fields(objectType).Where(f => Kept(f.FieldType)).Cast<MemberInfo>().ToList();
+            }
+
+            static bool Kept(Type t)
+            {
+                if (t.IsArray) t = t.GetElementType();
+                else if (t.IsGenericType) t = t.GetGenericArguments()[0];
+                return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly
+                    || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false);
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

@@ -51,7 +51,7 @@ namespace GameScripts.Tools
             arr.CopyTo(newArr, 0);
             for (int i = 1; i < arr.Length; i++)
             {
-                int r = Mathf.FloorToInt(UnityEngine.Random.value * (i + 1));
+                int r = UnityEngine.Random.Range(0, i + 1);
                 GameTools.Swap(ref newArr[i], ref newArr[r]);
             }
             if (count == 0)
@@ -66,7 +66,7 @@ namespace GameScripts.Tools
             arr.CopyTo(newArr, 0);
             for (int i = 1; i < arr.Count; i++)
             {
-                int r = Mathf.FloorToInt(UnityEngine.Random.value * (i + 1));
+                int r = UnityEngine.Random.Range(0, i + 1);
                 GameTools.Swap(ref newArr[i], ref newArr[r]);
             }
             if (count == 0)
