@@ -112,6 +112,7 @@ namespace VelleNix
             if (!_initSDKSuccess)
                 return;
 
+            StopCoroutine("RunEvents");
             _myCallbackHelper.UnregisterAllCallback();
             rail.rail_api.RailFinalize();
         }

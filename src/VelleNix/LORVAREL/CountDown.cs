@@ -22,6 +22,7 @@ namespace VelleNix.LORVAREL
         {
             UpdateTime(timedown);
             _onCompelte = onComplete;
+            CancelInvoke(nameof(UpdateTime));
             InvokeRepeating(nameof(UpdateTime),0f, 1f);
         }
         

@@ -26,7 +26,7 @@ namespace VelleNix.Tools
                 if (!filter(i)) continue;
             
                 //计算目标工作区路径
-                var tempPath = i.Replace(sourcePath, pluginPath);
+                var tempPath = pluginPath + i.Substring(sourcePath.Length);
                 //确保目录存在，如果目录不存在，则创建目录
                 var dir = Path.GetDirectoryName(tempPath);
                 if (!Directory.Exists(dir))

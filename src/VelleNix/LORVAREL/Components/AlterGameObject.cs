@@ -15,7 +15,7 @@ namespace VelleNix.LORVAREL.Components
 
         public void ChangeByName(string targetName)
         {
-            var index = Array.FindIndex(gameObjects, v => v.name == targetName);
+            var index = Array.FindIndex(gameObjects, v => v && v.name == targetName);
             if (index != -1)
             {
                 Index = index;

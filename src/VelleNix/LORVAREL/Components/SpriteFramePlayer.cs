@@ -34,6 +34,7 @@ namespace VelleNix.LORVAREL.Components
             _currentTime = 0;
             _loopTime = 0;
             _loopedCount = 0;
+            data.EventIndex = 0;
             icon.sprite =data.frames[_currentIndex];
             data.onStart?.Invoke();
         }
