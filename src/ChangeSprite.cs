@@ -57,7 +57,7 @@ public class ChangeSprite : MonoBehaviour {
         else
         {
             GetComponent<SpriteRenderer>().sprite = sprite[0];
-            ToResert();
+            ToReset();
         }
     }
  
@@ -105,28 +105,28 @@ public class ChangeSprite : MonoBehaviour {
         yield return new WaitForSeconds(waitTime);
         s.sprite = sprite[0];
 
-        ToResert();
+        ToReset();
     }
 
 
     /// <summary>
     ///显示或隐藏子物体  一会再将子物体相继关闭
     /// </summary>
-    void ShowOrHideChild(bool bo = false)
+    void ShowOrHideChild(bool show = false)
     {
         // Without children the collider timer is never set, so the collider keeps its state.
         if (transform.childCount > 0)
         {
             for (int i = 0; i < transform.childCount; i++)
             {
-                transform.GetChild(i).gameObject.SetActive(bo);
+                transform.GetChild(i).gameObject.SetActive(show);
             }
 
             TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate()
                 {
                     // The collider is off while the children are shown so taps can reach them, and
                     // back on once they are hidden.
-                    GetComponent<BoxCollider2D>().enabled = !bo;
+                    GetComponent<BoxCollider2D>().enabled = !show;
                 });
         }
     }
@@ -143,7 +143,7 @@ public class ChangeSprite : MonoBehaviour {
     }
     
 
-    void ToResert()
+    void ToReset()
     {
         // Clearing the flag lets the next tap start the display again.
         isOn = false;

@@ -116,13 +116,13 @@ public class ClickDisPlayToAnimator : MonoBehaviour
     /// <summary>
     /// The parameter is the visible state to give the objects, so false hides them.
     /// </summary>
-    void HideObjs(bool bo = false)
+    void HideObjs(bool active = false)
     {
         if (needHideObjs.Length > 0)
         {
             for (int i = 0; i < needHideObjs.Length; i++)
             {
-                needHideObjs[i].gameObject.SetActive(bo);
+                needHideObjs[i].gameObject.SetActive(active);
             }
         }
     }

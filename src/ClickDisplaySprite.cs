@@ -76,13 +76,13 @@ public class ClickDisplaySprite : MonoBehaviour
 
     }
 
-    void ShowOrHideTarget(bool bo)
+    void ShowOrHideTarget(bool show)
     {
         if (transform.childCount > 0)
         {
             foreach (Transform item in transform)
             {
-                (item as Transform).gameObject.SetActive(bo);
+                (item as Transform).gameObject.SetActive(show);
             }
             // The collider is only switched when there is more than one child; with a single child
             // it stays on.
@@ -90,7 +90,7 @@ public class ClickDisplaySprite : MonoBehaviour
             {
                 TimerManager.Instance.AddDelayTimer("HideBoxCollider", 0.02F, delegate()
                 {
-                    GetComponent<BoxCollider2D>().enabled = !bo;
+                    GetComponent<BoxCollider2D>().enabled = !show;
                 });
             }
           

@@ -145,21 +145,21 @@ public class FindTargetCache : ScriptableObject
         Dictionary<int, List<List<string>>> dic = new Dictionary<int, List<List<string>>>();
         for(int i=0;i<dataList.Count;i++)
         {
-            List<string> singlePosList = new List<string>();
+            List<string> parentList = new List<string>();
             List<List<string>> list = new List<List<string>>();
             // The cell is split only when it holds '&'; a single name, or the "0" no-parent
             // marker, is stored as a one-element list as it is, so "A&B" gives ["A", "B"] and "0"
             // gives ["0"].
             if(dataList[i].parent!="0"&& dataList[i].parent.IndexOf('&') != -1)
             {
-                string[] s_pos = dataList[i].parent.Split('&');
-                for (int j = 0; j < s_pos.Length; j++)
+                string[] s_parent = dataList[i].parent.Split('&');
+                for (int j = 0; j < s_parent.Length; j++)
                 {
-                    singlePosList.Add(s_pos[j]);
+                    parentList.Add(s_parent[j]);
                 }
             }
             else
-                singlePosList.Add(dataList[i].parent);
+                parentList.Add(dataList[i].parent);
             // Same chapter grouping as PosDic, so each parent list lines up with the row at the
             // same index there.
             switch (dataList[i].chapterId)
@@ -169,70 +169,70 @@ public class FindTargetCache : ScriptableObject
                     {
                         dic.Add(1, list);
                     }
-                    dic[1].Add(singlePosList);
+                    dic[1].Add(parentList);
                     break;
                 case 2:
                     if (!dic.ContainsKey(2))
                     {
                         dic.Add(2, list);
                     }
-                    dic[2].Add(singlePosList);
+                    dic[2].Add(parentList);
                     break;
                 case 3:
                     if (!dic.ContainsKey(3))
                     {
                         dic.Add(3, list);
                     }
-                    dic[3].Add(singlePosList);
+                    dic[3].Add(parentList);
                     break;
                 case 4:
                     if (!dic.ContainsKey(4))
                     {
                         dic.Add(4, list);
                     }
-                    dic[4].Add(singlePosList);
+                    dic[4].Add(parentList);
                     break;
                 case 5:
                     if (!dic.ContainsKey(5))
                     {
                         dic.Add(5, list);
                     }
-                    dic[5].Add(singlePosList);
+                    dic[5].Add(parentList);
                     break;
                 case 6:
                     if (!dic.ContainsKey(6))
                     {
                         dic.Add(6, list);
                     }
-                    dic[6].Add(singlePosList);
+                    dic[6].Add(parentList);
                     break;
                 case 7:
                     if (!dic.ContainsKey(7))
                     {
                         dic.Add(7, list);
                     }
-                    dic[7].Add(singlePosList);
+                    dic[7].Add(parentList);
                     break;
                 case 8:
                     if (!dic.ContainsKey(8))
                     {
                         dic.Add(8, list);
                     }
-                    dic[8].Add(singlePosList);
+                    dic[8].Add(parentList);
                     break;
                 case 9:
                     if (!dic.ContainsKey(9))
                     {
                         dic.Add(9, list);
                     }
-                    dic[9].Add(singlePosList);
+                    dic[9].Add(parentList);
                     break;
                 case 10:
                     if (!dic.ContainsKey(10))
                     {
                         dic.Add(10, list);
                     }
-                    dic[10].Add(singlePosList);
+                    dic[10].Add(parentList);
                     break;
             }
         }
@@ -247,15 +247,15 @@ public class FindTargetCache : ScriptableObject
         Dictionary<int, List<List<float[]>>> dic = new Dictionary<int, List<List<float[]>>>();
         foreach (var item in dataList)
         {
-            List<float[]> singlePosList = new List<float[]>();
+            List<float[]> singleOffsetList = new List<float[]>();
             List<List<float[]>> list = new List<List<float[]>>();
-            string[] s_pos;
+            string[] s_offset;
             // Unlike pos, "0" here gives a two-element zero array, {0, 0}, as the row's single
             // offset.
             if (item.offect != "0")
             {
-                s_pos = item.offect.Split('&');
-                foreach (var s in s_pos)
+                s_offset = item.offect.Split('&');
+                foreach (var s in s_offset)
                 {
                     string[] s_value = s.Split('#');
                     float[] float_value = new float[s_value.Length];
@@ -265,11 +265,11 @@ public class FindTargetCache : ScriptableObject
                         float.TryParse(s_value[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v);
                         float_value[i] = v;
                     }
-                    singlePosList.Add(float_value);
+                    singleOffsetList.Add(float_value);
                 }
             }
             else
-                singlePosList.Add(new float[2]);
+                singleOffsetList.Add(new float[2]);
             switch (item.chapterId)
             {
                 case 1:
@@ -277,70 +277,70 @@ public class FindTargetCache : ScriptableObject
                     {
                         dic.Add(1, list);
                     }
-                    dic[1].Add(singlePosList);
+                    dic[1].Add(singleOffsetList);
                     break;
                 case 2:
                     if (!dic.ContainsKey(2))
                     {
                         dic.Add(2, list);
                     }
-                    dic[2].Add(singlePosList);
+                    dic[2].Add(singleOffsetList);
                     break;
                 case 3:
                     if (!dic.ContainsKey(3))
                     {
                         dic.Add(3, list);
                     }
-                    dic[3].Add(singlePosList);
+                    dic[3].Add(singleOffsetList);
                     break;
                 case 4:
                     if (!dic.ContainsKey(4))
                     {
                         dic.Add(4, list);
                     }
-                    dic[4].Add(singlePosList);
+                    dic[4].Add(singleOffsetList);
                     break;
                 case 5:
                     if (!dic.ContainsKey(5))
                     {
                         dic.Add(5, list);
                     }
-                    dic[5].Add(singlePosList);
+                    dic[5].Add(singleOffsetList);
                     break;
                 case 6:
                     if (!dic.ContainsKey(6))
                     {
                         dic.Add(6, list);
                     }
-                    dic[6].Add(singlePosList);
+                    dic[6].Add(singleOffsetList);
                     break;
                 case 7:
                     if (!dic.ContainsKey(7))
                     {
                         dic.Add(7, list);
                     }
-                    dic[7].Add(singlePosList);
+                    dic[7].Add(singleOffsetList);
                     break;
                 case 8:
                     if (!dic.ContainsKey(8))
                     {
                         dic.Add(8, list);
                     }
-                    dic[8].Add(singlePosList);
+                    dic[8].Add(singleOffsetList);
                     break;
                 case 9:
                     if (!dic.ContainsKey(9))
                     {
                         dic.Add(9, list);
                     }
-                    dic[9].Add(singlePosList);
+                    dic[9].Add(singleOffsetList);
                     break;
                 case 10:
                     if (!dic.ContainsKey(10))
                     {
                         dic.Add(10, list);
                     }
-                    dic[10].Add(singlePosList);
+                    dic[10].Add(singleOffsetList);
                     break;
             }
         }

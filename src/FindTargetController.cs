@@ -80,8 +80,8 @@ public class FindTargetController : MonoBehaviour {
             RaycastHit2D hit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (hit2D.collider != null) {
                 Debug.Log("clicked object name is ---->" + hit2D.collider.gameObject.name);
-                FindTargetCache mytest02 = Resources.Load<FindTargetCache>("DataAssets/FindTarget");
-                dataDic = mytest02.DataDic();
+                FindTargetCache findTargetCache = Resources.Load<FindTargetCache>("DataAssets/FindTarget");
+                dataDic = findTargetCache.DataDic();
                 for (int i = 0; i < dataDic[GameController.ChapterId()].Count; i++) {
                     // A hit counts only when the collider's object name equals a chapter iconId
                     // and that target is not yet found, so renaming spawned targets breaks
@@ -121,12 +121,12 @@ public class FindTargetController : MonoBehaviour {
         SetTargetFinded(target.name);
         // Spawns the found marker at the target's world position and removes it after 1.5 seconds;
         // the find is recorded before this, so a missing prefab still counts the target.
-        var _gameObject = Instantiate(Resources.Load("prefab/quan")) as GameObject;
-        if (_gameObject != null) {
-            _gameObject.transform.position = target.transform.position;
+        var marker = Instantiate(Resources.Load("prefab/quan")) as GameObject;
+        if (marker != null) {
+            marker.transform.position = target.transform.position;
             if (GameDataManager.AudioToggle)
                 SoundController._instance.PlaySound(clip, gameObject);
-            Destroy(_gameObject, 1.5f);
+            Destroy(marker, 1.5f);
         }
     }
 

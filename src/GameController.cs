@@ -96,12 +96,12 @@ public class GameController : MonoBehaviour
             // The actions JSON field names must match AntiData, including the "namne" spelling, or
             // the type name reads as null and no action runs.
             var info = JsonUtility.FromJson<AntiData>(c.anti_addiction_actions);
-            foreach (var data1 in info.actions)
+            foreach (var entry in info.actions)
             {
-                switch (data1.action.type.namne)
+                switch (entry.action.type.namne)
                 {
                     case "kRailAntiAddictionActionShowTips":
-                        healthTips.Setup(data1.action.title + "\n\n" + data1.action.content, data1.action.display_duration_seconds);
+                        healthTips.Setup(entry.action.title + "\n\n" + entry.action.content, entry.action.display_duration_seconds);
                         break;
                     // A halt action quits the application right away.
                     case "kRailAntiAddictionActionHalt":
@@ -292,13 +292,13 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < FindTargetController.instance.dataDic[ChapterId()].Count; i++)
         {
-            int temp;
+            int status;
 
             if (taskObjectName == FindTargetController.instance.dataDic[ChapterId()][i].iconId)
             {
-                if (GameDataManager.GetChapterData(ChapterId()).TargetsStatus.TryGetValue(taskObjectName, out temp))
+                if (GameDataManager.GetChapterData(ChapterId()).TargetsStatus.TryGetValue(taskObjectName, out status))
                 {
-                    return (temp == 0);
+                    return (status == 0);
                 }
             }
         }

@@ -7,10 +7,10 @@ using VelleNix.Script;
 public class GameEnum : MonoBehaviour {
 
     /// <summary>
-    /// Matches the eight LanguageType members and the eight names in the last row of Arrs.
+    /// Matches the eight LanguageType members and the eight names in the last row of LanguageNames.
     /// </summary>
     public const int LANGUAGECOUNT = 8;
-    private static readonly string[][] Arrs = new string[][] {
+    private static readonly string[][] LanguageNames = new string[][] {
         new string[]{ "中文", "英文", "日文", "韩文", "德文"},
         new string[]{ "chinese","english","japanese","korean","german"},
         new string[]{ "中文", "英文", "日文语", "ハングル", "エドウィン・" },
@@ -138,8 +138,8 @@ public class GameEnum : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns language display names from the last row of Arrs; count must stay at or below 8 or
-    /// indexing throws.
+    /// Returns language display names from the last row of LanguageNames; count must stay at or below 8
+    /// or indexing throws.
     /// </summary>
     public static List<string> GetDropContent(int count = 8) {
         // Audit channels show only the first language.
@@ -153,7 +153,7 @@ public class GameEnum : MonoBehaviour {
         // 5.
         int index = 5;
         for (int i = 0; i < count; i++) {
-            temp.Add(Arrs[index][i]);
+            temp.Add(LanguageNames[index][i]);
         }
         if (GameDataManager.Restrict) {
             // With Restrict on, only the first entry is kept.

@@ -3,9 +3,9 @@
  * each one's TexurePath. LoadObject does this for every such object in one pass, handling one
  * object per frame. For loading by area, ComputerInitialData first sorts each ImageData into a
  * grid of blocks in LoadDataList by world position. CheckObject then keeps queueing the 3×3 blocks
- * around this object's own position on _bloackStack, and LoadBlockObject pops those blocks, marks
+ * around this object's own position on _blockStack, and LoadBlockObject pops those blocks, marks
  * them loaded and assigns their sprites. LoadDataList must hold an xCount by yCount array and
- * _bloackStack a Stack before these methods run.
+ * _blockStack a Stack before these methods run.
  */
 using System.Collections;
 using UnityEngine;
@@ -43,13 +43,13 @@ public class ResourceLoader : MonoBehaviour
     /// Pending blocks, each packed into one int. Because this is a stack, the block queued most
     /// recently is loaded first.
     /// </summary>
-    private Stack _bloackStack;
+    private Stack _blockStack;
 
     // Use this for initialization
     private void Start()
     {
         LoadDataList = new BlockInfo[xCount, yCount];
-        _bloackStack = new Stack();
+        _blockStack = new Stack();
 
         ComputerInitialData();
 
@@ -107,20 +107,20 @@ public class ResourceLoader : MonoBehaviour
     {
         int counter = 0;
 
-        GameObject[] objects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        GameObject[] sceneObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 
-        foreach (var item in objects)
+        foreach (var item in sceneObjects)
         {
             ImageData data = item.GetComponent<ImageData>();
 
             if (data != null)
             {
-                var posChange = item.transform.position;
+                var position = item.transform.position;
 
                 // Rounded down. With the defaults, x = -915 gives 85 / 40 = 2.125, which is block 2.
                 // x = -1010 gives -0.25, which is block -1, outside the grid.
-                int loadIndexX = Mathf.FloorToInt((posChange.x - xStart) / xStep);
-                int loadIndexY = Mathf.FloorToInt((posChange.y - yStart) / yStep);
+                int loadIndexX = Mathf.FloorToInt((position.x - xStart) / xStep);
+                int loadIndexY = Mathf.FloorToInt((position.y - yStart) / yStep);
 
                 if (loadIndexX < xCount && loadIndexX >= 0 && loadIndexY < yCount && loadIndexY >= 0)
                 {
@@ -154,20 +154,20 @@ public class ResourceLoader : MonoBehaviour
     {
         while (true)
         {
-            var posChange = gameObject.transform.position;
-            int loadIndexX = Mathf.FloorToInt((posChange.x - xStart) / xStep);
+            var position = gameObject.transform.position;
+            int loadIndexX = Mathf.FloorToInt((position.x - xStart) / xStep);
 
-            int loadIndexY = Mathf.FloorToInt((posChange.y - yStart) / yStep);
+            int loadIndexY = Mathf.FloorToInt((position.y - yStart) / yStep);
 
-            CheckAndPushLoadBlockVaild(loadIndexX, loadIndexY);
-            CheckAndPushLoadBlockVaild(loadIndexX, loadIndexY - 1);
-            CheckAndPushLoadBlockVaild(loadIndexX - 1, loadIndexY);
-            CheckAndPushLoadBlockVaild(loadIndexX + 1, loadIndexY);
-            CheckAndPushLoadBlockVaild(loadIndexX, loadIndexY + 1);
-            CheckAndPushLoadBlockVaild(loadIndexX - 1, loadIndexY - 1);
-            CheckAndPushLoadBlockVaild(loadIndexX + 1, loadIndexY - 1);
-            CheckAndPushLoadBlockVaild(loadIndexX - 1, loadIndexY + 1);
-            CheckAndPushLoadBlockVaild(loadIndexX + 1, loadIndexY + 1);
+            CheckAndPushLoadBlockValid(loadIndexX, loadIndexY);
+            CheckAndPushLoadBlockValid(loadIndexX, loadIndexY - 1);
+            CheckAndPushLoadBlockValid(loadIndexX - 1, loadIndexY);
+            CheckAndPushLoadBlockValid(loadIndexX + 1, loadIndexY);
+            CheckAndPushLoadBlockValid(loadIndexX, loadIndexY + 1);
+            CheckAndPushLoadBlockValid(loadIndexX - 1, loadIndexY - 1);
+            CheckAndPushLoadBlockValid(loadIndexX + 1, loadIndexY - 1);
+            CheckAndPushLoadBlockValid(loadIndexX - 1, loadIndexY + 1);
+            CheckAndPushLoadBlockValid(loadIndexX + 1, loadIndexY + 1);
 
 
             yield return 0;
@@ -189,7 +189,7 @@ public class ResourceLoader : MonoBehaviour
     /// Returns true only when it queues the block. It returns false when the block is outside the
     /// grid, already loaded (state not 0), or already waiting on the stack.
     /// </summary>
-    private bool CheckAndPushLoadBlockVaild(int inXIndex, int inYIndex)
+    private bool CheckAndPushLoadBlockValid(int inXIndex, int inYIndex)
     {
         if (inXIndex < 0 || inXIndex >= xCount || inYIndex < 0 || inYIndex >= yCount)
         {
@@ -210,12 +210,12 @@ public class ResourceLoader : MonoBehaviour
 
         // Stack.Contains compares the boxed ints by value, so a duplicate is found. The check
         // scans the whole stack.
-        if (_bloackStack.Contains(package))
+        if (_blockStack.Contains(package))
         {
             return false;
         }
 
-        _bloackStack.Push(inXIndex + inYIndex * 10000);
+        _blockStack.Push(inXIndex + inYIndex * 10000);
 
         return true;
     }
@@ -225,9 +225,9 @@ public class ResourceLoader : MonoBehaviour
     {
         while (true)
         {
-            if (_bloackStack.Count > 0)
+            if (_blockStack.Count > 0)
             {
-                int package = (int) _bloackStack.Pop();
+                int package = (int) _blockStack.Pop();
 
                 int indexX = package % 10000;
                 int indexY = package / 10000;
@@ -239,7 +239,7 @@ public class ResourceLoader : MonoBehaviour
                 }
 
                 // Setting the state before the sprites are assigned stops
-                // CheckAndPushLoadBlockVaild from queueing this block again while the loop below
+                // CheckAndPushLoadBlockValid from queueing this block again while the loop below
                 // is still yielding.
                 LoadDataList[indexX, indexY].BlockLoadState = 1;
 

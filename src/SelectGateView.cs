@@ -22,12 +22,12 @@ public class SelectGateView : MonoBehaviour
     private FindTargetCache cache;
     private LanguageCache languageCache = null;
     List<Button> gateBtn = new List<Button>();
-    private SelectGateCache man;
+    private SelectGateCache gateCache;
     private Dictionary<int, List<TargetItem>> dataDic;
     /// <summary>
     /// Card indices kept on audit channels; there Update also maps its loop index through this array.
     /// </summary>
-    private readonly int[] _showInAudixChannel = {0, 1, 2, 3, 4, 5, 6, 7, 8, 9};
+    private readonly int[] _showInAuditChannel = {0, 1, 2, 3, 4, 5, 6, 7, 8, 9};
     // Use this for initialization
     public DragView dragView;
     public ScrollRect scrollView;
@@ -52,7 +52,7 @@ public class SelectGateView : MonoBehaviour
         dragView.onEndDrag += OnEndDrag;
         dragView.onDrag += OnDrag;
         dragView.onClick += GoGate;
-        man = Resources.Load<SelectGateCache>("DataAssets/selectGate");
+        gateCache = Resources.Load<SelectGateCache>("DataAssets/selectGate");
         UpdateGateBtn();
     }
 
@@ -92,7 +92,7 @@ public class SelectGateView : MonoBehaviour
             // On audit channels only the ten listed cards take part, so the bands are sized for
             // ten even though hidden cards remain children.
             int childCount =
-                 GameController._instance.channelType.HasFlag(ChannelType.Audit) ? _showInAudixChannel.Length : parent.childCount;
+                 GameController._instance.channelType.HasFlag(ChannelType.Audit) ? _showInAuditChannel.Length : parent.childCount;
             for (int i = 0; i < childCount; i++)
             {
 
@@ -101,7 +101,7 @@ public class SelectGateView : MonoBehaviour
                 // 0.278, so card 2 is picked; the last card always matches.
                 if (horizontalScrollbar.GetComponent<Scrollbar>().value<0.0555+i*(1/(childCount-1.0f)))
                 {
-                    int idx = GameController._instance.channelType.HasFlag(ChannelType.Audit) ? _showInAudixChannel[i] : i;
+                    int idx = GameController._instance.channelType.HasFlag(ChannelType.Audit) ? _showInAuditChannel[i] : i;
                     Transform gateItem = parent.GetChild(idx);
                     gateItem.transform.localScale=new Vector3(1,1,0);
 
@@ -131,7 +131,7 @@ public class SelectGateView : MonoBehaviour
 
     void UpdateGateBtn()
     {
-        for (int j = 0; j < man.dataArray.Length; j++)
+        for (int j = 0; j < gateCache.dataArray.Length; j++)
         {
             GameObject tmp = (GameObject) Instantiate(Resources.Load("prefab/GateItem"), parent, true);
 
@@ -144,8 +144,8 @@ public class SelectGateView : MonoBehaviour
             item.transform.localScale=Vector3.one;
             // The card's gateId is the data gateId plus one, and GoGate passes it straight to
             // ChangeScene.
-            tmp.GetComponent<SelectGateItem>().gateId = man.dataArray[j].gateId + 1;
-            item.bg.sprite = Resources.Load("GateIcon/"+man.dataArray[j].iconBgId, typeof(Sprite)) as Sprite;
+            tmp.GetComponent<SelectGateItem>().gateId = gateCache.dataArray[j].gateId + 1;
+            item.bg.sprite = Resources.Load("GateIcon/"+gateCache.dataArray[j].iconBgId, typeof(Sprite)) as Sprite;
 
             // Progress picks one of three sprites: nothing found, some found but fewer than the
             // level's dataDic targets, or all found. With 12 targets, 5 found gives the middle
@@ -174,7 +174,7 @@ public class SelectGateView : MonoBehaviour
             {
                 // Cards outside the audit list are hidden but still added, and no card shows a
                 // lock.
-                if (!((IList<int>) _showInAudixChannel).Contains(j))
+                if (!((IList<int>) _showInAuditChannel).Contains(j))
                 {
                     tmp.gameObject.SetActive(false);
                 }

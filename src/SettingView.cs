@@ -154,11 +154,11 @@ public class SettingView : BaseView
     /// Returns the first entry with the same width and height whatever its refresh rate, or -1 when
     /// none matches.
     /// </summary>
-    private int GetResolutionIndex(Resolution vec)
+    private int GetResolutionIndex(Resolution target)
     {
         return Array.FindIndex(
             Screen.resolutions
-            , v => v.width == vec.width && v.height == vec.height
+            , v => v.width == target.width && v.height == target.height
         );
     }
 

@@ -93,7 +93,7 @@ public class SoundController : MonoBehaviour
             {
                 audioSource.Play();
                 audioSource.volume = GameController._instance.channelType.HasFlag(ChannelType.Audit) ? 0 : GlobalFunction.soundItemVolume;
-                StartCoroutine(Enumerator(clip, gameObject));
+                StartCoroutine(RemoveSourceAfterClip(clip, gameObject));
             }
         }
     }
@@ -109,11 +109,11 @@ public class SoundController : MonoBehaviour
     /// <summary>
     /// Removes the temporary source after one clip length, matching the one added in PlaySound.
     /// </summary>
-    private IEnumerator Enumerator(AudioClip clip, GameObject gameObject)
+    private IEnumerator RemoveSourceAfterClip(AudioClip clip, GameObject gameObject)
     {
         AudioSource audioSource = gameObject.GetComponent<AudioSource>();
         yield return new WaitForSeconds(clip.length);
         AudioSource.Destroy(audioSource);
-        StopCoroutine(Enumerator(clip, gameObject));
+        StopCoroutine(RemoveSourceAfterClip(clip, gameObject));
     }
 }

@@ -330,10 +330,10 @@ public class TimerManager : MonoBehaviour
         get
         {
             //防止myself重建
-            GameObject difGameObject = GameObject.Find("TimerManager");
-            if (difGameObject != null)
+            GameObject existingObject = GameObject.Find("TimerManager");
+            if (existingObject != null)
             {
-                mInstance = difGameObject.GetComponent<TimerManager>();
+                mInstance = existingObject.GetComponent<TimerManager>();
             }
 
             if (mInstance == null)

@@ -22,7 +22,7 @@ namespace Framework
         private bool _isVisible = true;
         private Renderer _renderer;
         //初始值
-        private Vector2 _orignVec;
+        private Vector2 _originVec;
         void OnBecameVisible()
         {
             _isVisible = true;
@@ -62,7 +62,7 @@ namespace Framework
             }
             // The authored offset is stored after .material has made the per-instance copy, so
             // scrolling is added on top of it and does not change the shared material.
-            _orignVec = _renderer.material.mainTextureOffset;
+            _originVec = _renderer.material.mainTextureOffset;
         }
 
         void Update()
@@ -78,7 +78,7 @@ namespace Framework
             float offsety = (Time.time * scrollSpeed_Y);
             // %1 keeps the scroll term in (-1, 1), avoiding float precision loss as Time.time
             // grows; the base offset is added after the wrap.
-            _renderer.material.mainTextureOffset = new Vector2((originX + offsetx)%1, (originY + offsety)%1)+ _orignVec;
+            _renderer.material.mainTextureOffset = new Vector2((originX + offsetx)%1, (originY + offsety)%1)+ _originVec;
         }
     }
 }

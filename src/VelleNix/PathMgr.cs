@@ -13,12 +13,12 @@ namespace VelleNix
         /// </summary>
         public static string GetDataPath(params string[] path)
         {
-            string svPath = DataPath;
+            string fullPath = DataPath;
             foreach (string i in path)
             {
-                svPath = Path.Combine(svPath, i);
+                fullPath = Path.Combine(fullPath, i);
             }
-            return svPath;
+            return fullPath;
         }
 
         static readonly string DataPath =AppDomain.CurrentDomain.BaseDirectory;

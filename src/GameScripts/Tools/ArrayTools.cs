@@ -195,15 +195,15 @@ namespace GameScripts.Tools
             var rt = new Dictionary<TK, List<T>>();
             foreach (var item in arr)
             {
-                var i = func(item);
-                if (rt.ContainsKey(i) == false)
+                var key = func(item);
+                if (rt.ContainsKey(key) == false)
                 {
                     var lst = new List<T>();
                     lst.Add(item);
-                    rt.Add(i, lst);
+                    rt.Add(key, lst);
                 }
                 else
-                    rt[i].Add(item);
+                    rt[key].Add(item);
             }
             return rt.Values;
         }

@@ -142,7 +142,7 @@ namespace VelleNix.Controller
             m_UserStatsStored = Callback<UserStatsStored_t>.Create(OnUserStatsStored);
             m_UserAchievementStored = Callback<UserAchievementStored_t>.Create(OnAchievementStored);
             m_LeaderboardFindResult = CallResult<LeaderboardFindResult_t>.Create(OnLeaderboardFindResult);
-            m_LeaderboardScoreUploaded = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaerboardScoreUploaded);
+            m_LeaderboardScoreUploaded = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaderboardScoreUploaded);
 
             m_LeaderboardScoresDownloaded = CallResult<LeaderboardScoresDownloaded_t>.Create(OnLeaderboardScoresDownloaded);
 
@@ -186,7 +186,7 @@ namespace VelleNix.Controller
             }
         }
 
-        private void OnLeaerboardScoreUploaded(LeaderboardScoreUploaded_t pCallback, bool bIOFailure)
+        private void OnLeaderboardScoreUploaded(LeaderboardScoreUploaded_t pCallback, bool bIOFailure)
         {
             // Any result other than success sends testScore again, which starts a new upload call
             // result.
@@ -228,8 +228,8 @@ namespace VelleNix.Controller
 				// KeepBest: with the descending sort, a score of 80 uploaded after a stored 100
 				// leaves 100 on the board; m_bScoreChanged in the result tells which case
 				// happened.
-				SteamAPICall_t handler = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, score, null, 0);
-				m_LeaderboardScoreUploaded.Set(handler);
+				SteamAPICall_t hSteamAPICall = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, score, null, 0);
+				m_LeaderboardScoreUploaded.Set(hSteamAPICall);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace VelleNix.LORVAREL
         
         private int _time;
 
-        private Action _onCompelte;
+        private Action _onComplete;
 
         public int time => _time;
 
@@ -21,7 +21,7 @@ namespace VelleNix.LORVAREL
         public void StartCountDown(int timedown, Action onComplete)
         {
             UpdateTime(timedown);
-            _onCompelte = onComplete;
+            _onComplete = onComplete;
             CancelInvoke(nameof(UpdateTime));
             InvokeRepeating(nameof(UpdateTime),0f, 1f);
         }
@@ -46,7 +46,7 @@ namespace VelleNix.LORVAREL
             text.text = Time.FormatTime(_time);
             if (time == 0)
             {
-                _onCompelte?.Invoke();
+                _onComplete?.Invoke();
                 CancelInvoke(nameof(UpdateTime));
             }
         }

@@ -13,11 +13,11 @@ namespace VelleNix.Tools
         /// </summary>
         public static void Copy(string sourcePath, string targetPath, Func<string, bool> filter)
         {
-            var pluginPath = Path.Combine(targetPath, sourcePath.Split('/').Last());
+            var targetFolder = Path.Combine(targetPath, sourcePath.Split('/').Last());
         
-            if (!Directory.Exists(pluginPath))
+            if (!Directory.Exists(targetFolder))
             {
-                Directory.CreateDirectory(pluginPath);
+                Directory.CreateDirectory(targetFolder);
             }
 
             foreach (var i in Directory.GetFiles(sourcePath, "*.*", SearchOption.AllDirectories))
@@ -26,16 +26,16 @@ namespace VelleNix.Tools
                 if (!filter(i)) continue;
             
                 //计算目标工作区路径
-                var tempPath = pluginPath + i.Substring(sourcePath.Length);
+                var targetFile = targetFolder + i.Substring(sourcePath.Length);
                 //确保目录存在，如果目录不存在，则创建目录
-                var dir = Path.GetDirectoryName(tempPath);
+                var dir = Path.GetDirectoryName(targetFile);
                 if (!Directory.Exists(dir))
                 {
                     Directory.CreateDirectory(dir);
                 }
 
                 //复制文件，如果文件已存在，则替代
-                File.Copy(i, tempPath, true);
+                File.Copy(i, targetFile, true);
             }
         }
     }

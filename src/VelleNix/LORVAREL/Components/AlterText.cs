@@ -24,7 +24,7 @@ namespace VelleNix.LORVAREL.Components
             EventBus.Off<int>("OnLanguageChanged", OnLanguageChanged);
         }
 
-        private void OnLanguageChanged(int obj)
+        private void OnLanguageChanged(int languageIndex)
         {
             Index = _index;
         }

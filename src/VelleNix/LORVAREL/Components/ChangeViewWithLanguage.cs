@@ -28,9 +28,9 @@ namespace VelleNix.LORVAREL.Components
             EventBus.Off<int>("OnLanguageChanged", OnLanguageChanged);
         }
 
-        private void OnLanguageChanged(int obj)
+        private void OnLanguageChanged(int languageIndex)
         {
-            if (obj == 0 || obj == 7)
+            if (languageIndex == 0 || languageIndex == 7)
             {
                 SetGroupView(chineseGroup, true);
                 SetGroupView(otherGroup, false);

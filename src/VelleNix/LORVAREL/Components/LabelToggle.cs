@@ -26,7 +26,7 @@ namespace VelleNix.LORVAREL.Components
             EventBus.On<int>("OnLanguageChanged", OnLanguageChanged);
         }
 
-        private void OnLanguageChanged(int obj)
+        private void OnLanguageChanged(int languageIndex)
         {
             label.text = GameController._instance.gameConfig.languageCache.GetText(contents[alterImg.Index]);
         }

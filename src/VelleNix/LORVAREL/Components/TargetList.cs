@@ -30,8 +30,8 @@ namespace VelleNix.LORVAREL.Components
             Vector2 localMousePosition = ScreenToRectPos(Input.mousePosition);
             if (rectTransform.rect.Contains(localMousePosition))
             {
-                float mousScrollAxis = Input.GetAxis("Mouse ScrollWheel");
-                scrollView.content.anchoredPosition += new Vector2(isHorizonal?mousScrollAxis * speed: 0, isVertical? -mousScrollAxis * speed:0);
+                float mouseScrollAxis = Input.GetAxis("Mouse ScrollWheel");
+                scrollView.content.anchoredPosition += new Vector2(isHorizonal?mouseScrollAxis * speed: 0, isVertical? -mouseScrollAxis * speed:0);
             }
         }
 

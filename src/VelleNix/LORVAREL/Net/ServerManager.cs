@@ -39,8 +39,8 @@ namespace VelleNix.LORVAREL.Net
                 }
                 else
                 {
-                    var json = JsonConvert.DeserializeObject<T>(request.downloadHandler.text);
-                    onSucc(json);
+                    var result = JsonConvert.DeserializeObject<T>(request.downloadHandler.text);
+                    onSucc(result);
                 }
             }
         }
