@@ -48,25 +48,25 @@ public class BgTextureMove : MonoBehaviour
 
             // Wrapping sets x straight to the far limit and drops the overshoot, so a large frame
             // step can open a small gap between the pieces.
-            if (m_GroundLeft.transform.localPosition.x <= m_fMinX)
+            if (m_GroundLeft.localPosition.x <= m_fMinX)
             {
                 ItemMove(m_GroundLeft, m_fMaxX);
             }
-            if (m_GroundRight.transform.localPosition.x <= m_fMinX)
+            if (m_GroundRight.localPosition.x <= m_fMinX)
             {
                 ItemMove(m_GroundRight, m_fMaxX);
             }
         }
         else
         {
-            m_GroundLeft.transform.Translate(Vector3.right * m_Speed * Time.deltaTime);
-            m_GroundRight.transform.Translate(Vector3.right * m_Speed * Time.deltaTime);
+            m_GroundLeft.Translate(Vector3.right * m_Speed * Time.deltaTime);
+            m_GroundRight.Translate(Vector3.right * m_Speed * Time.deltaTime);
 
-            if (m_GroundLeft.transform.localPosition.x >= m_fMaxX)
+            if (m_GroundLeft.localPosition.x >= m_fMaxX)
             {
                 ItemMove(m_GroundLeft, m_fMinX);
             }
-            if (m_GroundRight.transform.localPosition.x >= m_fMaxX)
+            if (m_GroundRight.localPosition.x >= m_fMaxX)
             {
                 ItemMove(m_GroundRight, m_fMinX);
             }
@@ -78,6 +78,6 @@ public class BgTextureMove : MonoBehaviour
     /// </summary>
     private void ItemMove(Transform target, float xPos)
     {
-        target.transform.localPosition = new Vector3(xPos, target.transform.localPosition.y,target.transform.localPosition.z);
+        target.localPosition = new Vector3(xPos, target.localPosition.y,target.localPosition.z);
     }
 }

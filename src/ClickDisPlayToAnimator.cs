@@ -122,7 +122,7 @@ public class ClickDisPlayToAnimator : MonoBehaviour
         {
             for (int i = 0; i < needHideObjs.Length; i++)
             {
-                needHideObjs[i].gameObject.SetActive(active);
+                needHideObjs[i].SetActive(active);
             }
         }
     }

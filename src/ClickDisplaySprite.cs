@@ -82,7 +82,7 @@ public class ClickDisplaySprite : MonoBehaviour
         {
             foreach (Transform item in transform)
             {
-                (item as Transform).gameObject.SetActive(show);
+                item.gameObject.SetActive(show);
             }
             // The collider is only switched when there is more than one child; with a single child
             // it stays on.

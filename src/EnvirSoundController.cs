@@ -25,8 +25,8 @@ public class EnvirSoundController : MonoBehaviour
         envirSoundTargets = GameObject.FindGameObjectsWithTag(Tags.ENVIR_SOUND);
         // Depends on an object named "Main Camera" carrying both Camera and CameraController.
         cameraObj = GameObject.Find("Main Camera");
-        camera = cameraObj.gameObject.GetComponent<Camera>();
-        cameraController = cameraObj.gameObject.GetComponent<CameraController>();
+        camera = cameraObj.GetComponent<Camera>();
+        cameraController = cameraObj.GetComponent<CameraController>();
         cameraFarSize = cameraController.mCameraFarSize;
         cameraNearSize = cameraController.mCameraNearSize;
     }
@@ -44,7 +44,7 @@ public class EnvirSoundController : MonoBehaviour
             {
                 // Falls linearly from horizontalRatio at the centre to 0 at the radius, e.g. ratio
                 // 0.5, radius 10, distance 4 gives 0.3.
-                envirSoundTargets[i].GetComponent<EnvirSoundItem>().horizontalAudioValue = horizontalRatio - distance * 1.0f / radius * horizontalRatio;
+                envirSoundTargets[i].GetComponent<EnvirSoundItem>().horizontalAudioValue = horizontalRatio - distance / radius * horizontalRatio;
                 // Highest when zoomed fully in: size equal to near size gives veiticalRatio, far
                 // size gives 0; far and near sizes must differ or this divides by zero.
                 envirSoundTargets[i].GetComponent<EnvirSoundItem>().verticalAudioValue = veiticalRatio - (orthographicSize - cameraNearSize) / (cameraFarSize - cameraNearSize) * veiticalRatio;

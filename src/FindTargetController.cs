@@ -108,7 +108,7 @@ public class FindTargetController : MonoBehaviour {
         GameDataManager.SetFinded(GameController.ChapterId(), target);
         // Throws if no handler was assigned to updateBtnStyle.
         updateBtnStyle();
-        if (((ChannelType)GameController._instance.channelType).HasFlag(ChannelType.Steam)) {
+        if (GameController._instance.channelType.HasFlag(ChannelType.Steam)) {
             SteamController.Ins.OnGameStateChange(EClientGameState.FindedTargetCount);
         }
     }

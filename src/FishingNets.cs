@@ -23,9 +23,9 @@ public class FishingNets : MonoBehaviour {
 		// Each click reveals the next child and moves it by 0.53 up-right and 1.2 up; once every
 		// child has moved, clicks do nothing.
 		if(transform.childCount > 0 && index < transform.childCount){
-			Vector3 localPos = transform.GetChild(index).transform.localPosition;
+			Vector3 localPos = transform.GetChild(index).localPosition;
 			transform.GetChild(index).gameObject.SetActive(true);
-			transform.GetChild(index).transform.DOLocalMove(new Vector3(localPos.x + 0.53f, localPos.y + 1.2f, localPos.z), durationTime);
+			transform.GetChild(index).DOLocalMove(new Vector3(localPos.x + 0.53f, localPos.y + 1.2f, localPos.z), durationTime);
 			index++;
 		}
 	}

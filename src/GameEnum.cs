@@ -143,7 +143,7 @@ public class GameEnum : MonoBehaviour {
     /// </summary>
     public static List<string> GetDropContent(int count = 8) {
         // Audit channels show only the first language.
-        if (((ChannelType)GameController._instance.channelType).HasFlag(ChannelType.Audit)) {
+        if (GameController._instance.channelType.HasFlag(ChannelType.Audit)) {
             count = 1;
         } else if (GameController._instance.packType == PackType.First3 || GameController._instance.packType == PackType.First4) {
             count = 8;

@@ -24,8 +24,7 @@ public class SelectGateStorage
     }
     public void WriteJsonData()
     {
-        JsonData jsondata = (JsonData)JsonMapper.ToJson(data);
-        File.WriteAllText(Application.dataPath + "/Resources/json/SelectGateData.json", jsondata.ToString());
+        File.WriteAllText(Application.dataPath + "/Resources/json/SelectGateData.json", JsonMapper.ToJson(data));
     }
 
 }

@@ -87,7 +87,7 @@ public class SoundController : MonoBehaviour
     {
         if (clip && !gameObject.GetComponent<AudioSource>())
         {
-            AudioSource audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+            AudioSource audioSource = gameObject.AddComponent<AudioSource>();
             audioSource.clip = clip;
             if(!audioSource.isPlaying)
             {

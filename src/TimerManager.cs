@@ -253,11 +253,9 @@ public class TimerManager : MonoBehaviour
     /// </summary>
     public bool DestroyTimer(string key)
     {
-        bool success = false;
-
         if (!mTimersDictionary.ContainsKey(key))
         {
-            return success;
+            return false;
         }
 
         if (!mKeysOfTimerToBeDestroyed.Contains(key))

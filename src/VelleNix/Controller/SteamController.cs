@@ -170,7 +170,7 @@ namespace VelleNix.Controller
                     for (int i = 0; i < pCallback.m_cEntryCount; i++)
                     {
                         int[] PKData = new int[pCallback.m_cEntryCount];
-                        LeaderboardEntry_t PKLeaderboardData = new LeaderboardEntry_t();
+                        LeaderboardEntry_t PKLeaderboardData;
 
                         SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, i, out PKLeaderboardData, PKData, pCallback.m_cEntryCount);
 

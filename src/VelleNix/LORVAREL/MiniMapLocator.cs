@@ -39,8 +39,6 @@ namespace VelleNix.LORVAREL
                 var hit = Physics2D.Raycast(cam.ScreenToWorldPoint(mousePoint), Vector2.zero,float.MaxValue,512);
                 if (hit.transform == touchBox.transform)
                 {
-                    var aspect = cam.aspect;
-                    var height = cam.orthographicSize;
                     var size = touchBox.size;
                     var camPos = cam.transform.localPosition;
                     // Normalizes the hit to 0..1 across the box, using the box size centered on
