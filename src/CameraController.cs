@@ -133,13 +133,13 @@ public class CameraController : MonoBehaviour {
         if (isPC)
         {
             //PC
-            if (Input.GetAxis("Mouse ScrollWheel") != 0)
+            if (Input.GetAxis(UnityString.MouseScrollWheel) != 0)
             {
-                _cam.orthographicSize -= Input.GetAxis("Mouse ScrollWheel")*Time.deltaTime*farSpeed;
+                _cam.orthographicSize -= Input.GetAxis(UnityString.MouseScrollWheel)*Time.deltaTime*farSpeed;
 
                 // The same wheel delta also changes the music volume, so zooming and volume always
                 // move together.
-                SoundController._instance.ChangeBgMusicValue(Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * 3);
+                SoundController._instance.ChangeBgMusicValue(Input.GetAxis(UnityString.MouseScrollWheel) * Time.deltaTime * 3);
             }
 
             if (Input.GetMouseButton(0)

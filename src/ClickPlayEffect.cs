@@ -22,9 +22,9 @@ public class ClickPlayEffect : MonoBehaviour
         }
 
         int index = Random.Range(0, effect.Length);
-        // A zero direction only hits colliders under the point. The mask 17 limits which layers
-        // count.
-        RaycastHit2D hit2d = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.MaxValue, 17);
+        // A zero direction only hits colliders under the point. The mask limits the hits to
+        // the Default and Water layers.
+        RaycastHit2D hit2d = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.MaxValue, Layers.DEFAULT_MASK | Layers.WATER_MASK);
         if (hit2d.collider == null)
         {
             return;

@@ -134,7 +134,7 @@ public class GameController : MonoBehaviour
     {
         GameDataManager.SetLanguageIndex((int)type);
         BtnTextManager.ChangeBtnTextLanguage();
-        EventBus.Emit<int>("OnLanguageChanged", GameDataManager.GetLanguageIndex());
+        EventBus.Emit<int>(EventBus.OnLanguageChanged, GameDataManager.GetLanguageIndex());
     }
     public void Init()
     {

@@ -141,7 +141,7 @@ public class GameEnum : MonoBehaviour {
     /// Returns language display names from the last row of LanguageNames; count must stay at or below 8
     /// or indexing throws.
     /// </summary>
-    public static List<string> GetDropContent(int count = 8) {
+    public static List<string> GetDropContent(int count = LANGUAGECOUNT) {
         // Audit channels show only the first language.
         if (GameController._instance.channelType.HasFlag(ChannelType.Audit)) {
             count = 1;

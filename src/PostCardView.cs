@@ -46,7 +46,7 @@ public class PostCardView : BaseView
         }
 
         // There is one tip entry per chapter, so chapter 3 reads Language value 18.
-        tip.text = languageCache.GetText((Language)GameController.ChapterId() + 16-1);
+        tip.text = languageCache.GetText(Language.LEVEL_1 + GameController.ChapterId() - 1);
     }
 
     // Update is called once per frame

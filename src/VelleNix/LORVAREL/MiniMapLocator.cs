@@ -34,9 +34,9 @@ namespace VelleNix.LORVAREL
             if (Input.GetMouseButtonUp(0))
             {
                 var mousePoint = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                // Zero-length ray at the clicked world point acts as a point test; 512 is the
-                // layer mask bit it tests.
-                var hit = Physics2D.Raycast(cam.ScreenToWorldPoint(mousePoint), Vector2.zero,float.MaxValue,512);
+                // Zero-length ray at the clicked world point acts as a point test on the
+                // ColliderButton layer only.
+                var hit = Physics2D.Raycast(cam.ScreenToWorldPoint(mousePoint), Vector2.zero,float.MaxValue,Layers.COLLIDER_BUTTON_MASK);
                 if (hit.transform == touchBox.transform)
                 {
                     var size = touchBox.size;

@@ -16,12 +16,12 @@ namespace VelleNix.LORVAREL.Components
 
         private void Awake()
         {
-            EventBus.On<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.On<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnDestroy()
         {
-            EventBus.Off<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.Off<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnLanguageChanged(int languageIndex)

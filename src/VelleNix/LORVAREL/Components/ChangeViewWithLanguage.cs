@@ -20,12 +20,12 @@ namespace VelleNix.LORVAREL.Components
 
         private void OnEnable()
         {
-            EventBus.On<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.On<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnDisable()
         {
-            EventBus.Off<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.Off<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnLanguageChanged(int languageIndex)

@@ -23,7 +23,7 @@ namespace VelleNix.LORVAREL.Components
         private void Awake()
         {
             btn.onClick.AddListener(OnClick);
-            EventBus.On<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.On<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnLanguageChanged(int languageIndex)
@@ -33,7 +33,7 @@ namespace VelleNix.LORVAREL.Components
 
         private void OnDestroy()
         {
-            EventBus.Off<int>("OnLanguageChanged", OnLanguageChanged);
+            EventBus.Off<int>(EventBus.OnLanguageChanged, OnLanguageChanged);
         }
 
         private void OnClick()

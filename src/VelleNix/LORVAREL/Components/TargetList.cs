@@ -30,7 +30,7 @@ namespace VelleNix.LORVAREL.Components
             Vector2 localMousePosition = ScreenToRectPos(Input.mousePosition);
             if (rectTransform.rect.Contains(localMousePosition))
             {
-                float mouseScrollAxis = Input.GetAxis("Mouse ScrollWheel");
+                float mouseScrollAxis = Input.GetAxis(UnityString.MouseScrollWheel);
                 scrollView.content.anchoredPosition += new Vector2(isHorizonal?mouseScrollAxis * speed: 0, isVertical? -mouseScrollAxis * speed:0);
             }
         }
