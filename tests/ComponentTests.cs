@@ -15,7 +15,7 @@ using VelleNix.Script;
 using VelleNix.Tools;
 using Xunit;
 
-// J18 components, J19 area loading and J20 message box, used as a scene or a button would.
+// Helper components, area loading and the message box, used as a scene or a button would.
 public class ComponentTests : GameTest
 {
     readonly List<string> logs = new List<string>();

@@ -10,7 +10,7 @@ using VelleNix.Script;
 using VelleNix.Tools;
 using Xunit;
 
-// J18: the helpers that need no frames.
+// The helpers that need no frames.
 public class HelperTests : GameTest
 {
     [Fact]

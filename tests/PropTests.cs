@@ -9,7 +9,7 @@ using VelleNix.LORVAREL.Components;
 using Xunit;
 using static GameEnum;
 
-// J11 scene props: each is made in the running menu scene as a level holds it, then clicked or run.
+// Scene props: each is made in the running menu scene as a level holds it, then clicked or run.
 public class PropTests : GameTest
 {
     readonly Camera cam;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Security;
 using Xunit;
 
-// J17: spreadsheet import through the game's config readers.
+// Spreadsheet import through the game's config readers.
 public class SpreadsheetImportTests
 {
     static readonly string[] Header = { "h" };
